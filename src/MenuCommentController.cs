@@ -1,0 +1,64 @@
+using UnityEngine;
+using System.Collections;
+
+public class MenuCommentController : MonoBehaviour
+{
+	public const int STATE_HIDE = 0;
+	public const int STATE_FADEOUT = 1;
+	public const int STATE_SHOW = 2;
+	public const int STATE_FADEIN = 3;
+
+	int showing = 0;
+
+	// Use this for initialization
+	void Start ()
+	{
+		this.GetComponent<UISprite>().alpha = 0.0f;
+
+		showing = STATE_HIDE;
+
+	}
+
+	public void Show()
+	{
+		if(showing <= STATE_FADEOUT && Application.systemLanguage == SystemLanguage.Japanese){
+			showing = STATE_FADEIN;
+			TweenAlpha.Begin(this.gameObject,0.3f,0.8f);
+		}
+	}
+	void OnFinishedShow(){
+		showing = STATE_SHOW;
+	}
+	IEnumerator ShowExec()
+	{
+		yield return new WaitForSeconds(0.3f);
+
+		showing = STATE_SHOW;
+
+	}
+
+	public void Hide()
+	{
+		if(showing >= STATE_SHOW && Application.systemLanguage == SystemLanguage.Japanese){
+			StartCoroutine("HideExec");
+		}
+	}
+
+	IEnumerator HideExec()
+	{
+
+		showing = STATE_FADEOUT;
+
+		yield return new WaitForEndOfFrame();
+
+		TweenAlpha.Begin(this.gameObject,1.0f,0.0f);
+		
+		yield return new WaitForSeconds(1.0f);
+
+		showing = STATE_HIDE;
+
+		this.GetComponent<UISprite>().alpha = 0.0f;
+
+
+	}
+}
