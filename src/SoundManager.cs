@@ -215,6 +215,30 @@ public class SoundManager : MonoBehaviour
 		{
 				instance = null;
 		}
+
+		// SE indices named by the scripts.
+		public static class SE_NO
+		{
+				public const int WAVE_IN = 2;
+				public const int SWELL = 3;
+				public const int DECIDE = 7;
+				public const int CANCEL = 8;
+		}
+
+		public enum SeID
+		{
+				Footstep1 = 6,
+				Footstep2,
+				Footstep3
+		}
+}
+
+// One SE channel: its source, its volume relative to volume.SE, and whether a pause stopped it.
+public struct SFX
+{
+		public AudioSource source;
+		public float vol;
+		public bool pause;
 }
 
 [System.Serializable]

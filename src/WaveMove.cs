@@ -164,3 +164,9 @@ public class WaveMove : MyBehaviour {
 
 	
 }
+
+// One blend shape's weight (0..100) and whether it changed since it was last applied.
+public struct BlendShapeWeight {
+	public float value;
+	public bool updated;
+}
