@@ -178,7 +178,7 @@ public class SaveSelect : MonoBehaviour
 		{
 				if (LevelLoadFade.Fading)
 						return;
-				GameObject.Find ("Slot1/Label").GetComponent<UILabel> ().text = "SLOT4";
+				GameObject.Find ("Slot4/Label").GetComponent<UILabel> ().text = "SLOT4";
 				savedSlots &= ~0x08;
 				PlayerPrefs.SetInt ("SavedSlots", savedSlots);
 				PlayerPrefs.Save ();

@@ -58,7 +58,7 @@ public class SurferSelect : MonoBehaviour {
 		}
 		
 		if(Global.GameMode==0){
-			int s=PlayerPrefs.GetInt("SaveSlots");
+			int s=PlayerPrefs.GetInt("SavedSlots");
 			s&=~(1<<(Global.saveSlotNo&31));
 			PlayerPrefs.SetInt("SavedSlots",s);
 			PlayerPrefs.Save();
