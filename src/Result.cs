@@ -90,7 +90,7 @@ public class Result : MonoBehaviour
 						GameObject.Find ("se_delight").GetComponent<AudioSource>().Play();
 						int unlocked = PlayerPrefs.GetInt ("AreaEnabled", 1);
 
-						if (Global.spotNo > 0 && (unlocked & (1 << Global.spotNo)) != 0) {
+						if (Global.spotNo > 0 && (unlocked & (1 << Global.spotNo)) == 0) {
 								firstWin = true;
 								GameObject.Find ("Unlocked").GetComponent<UILabel> ().text = areaName[Global.spotNo] + " IS UNLOCKED";
 								
