@@ -31,6 +31,18 @@ public abstract class EngineTest : IDisposable
 	protected static string Scene { get { return Application.loadedLevelName; } }
 	protected static string Text(string path) { return GameObject.Find(path).GetComponent<UILabel>().text; }
 	protected static bool Playing(string clip) { return Host.Components<AudioSource>().Any(a => a.isPlaying && a.clip.name == clip); }
+	protected static PlayerPhysic Player { get { return GameObject.Find("Player").GetComponent<PlayerPhysic>(); } }
+
+	/// <summary>Paddle strokes: A pressed and released, two frames each.</summary>
+	protected static void Strokes(int n)
+	{
+		for (int i = 0; i < n; i++) {
+			Host.Press("a");
+			Frames(2);
+			Host.Release("a");
+			Frames(2);
+		}
+	}
 
 	public void Dispose()
 	{

@@ -5,18 +5,6 @@ using Xunit;
 
 public class RidingTests : EngineTest
 {
-	static PlayerPhysic Player { get { return GameObject.Find("Player").GetComponent<PlayerPhysic>(); } }
-
-	static void Strokes(int n)
-	{
-		for (int i = 0; i < n; i++) {
-			Host.Press("a");
-			Frames(2);
-			Host.Release("a");
-			Frames(2);
-		}
-	}
-
 	static void Practice(string scene)
 	{
 		Global.practice = 2;
