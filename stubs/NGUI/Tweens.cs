@@ -19,7 +19,8 @@ public abstract class UITweener : MonoBehaviour
 	{
 		T tw = go.GetComponent<T>() ?? go.AddComponent<T>();
 		tw.duration = duration;
-		tw.elapsed = 0;
+		tw.elapsed = tw.delay = 0;
+		tw.style = Style.Once;
 		tw.enabled = true;
 		return tw;
 	}
