@@ -49,7 +49,7 @@ public static partial class Scenes
 		Console.WriteLine("-- scene " + shown);
 	}
 
-	/// <summary>The loaded scene, its active labels and overlays with their text, and the sounds playing.</summary>
+	/// <summary>The loaded scene, its active labels and overlays with their text, sliders and toggles, and the sounds playing.</summary>
 	public static string Show()
 	{
 		var sb = new StringBuilder("scene " + Application.loadedLevelName + "\n");
@@ -60,6 +60,10 @@ public static partial class Scenes
 			if (w is UILabel l) sb.Append("  label " + PathOf(w.gameObject) + ": " + l.text + colour + "\n");
 			else if (colour.Length > 0) sb.Append("  sprite " + PathOf(w.gameObject) + colour + "\n");
 		}
+		foreach (UIProgressBar b in Host.Components<UIProgressBar>())
+			sb.Append("  slider " + PathOf(b.gameObject) + ": " + b.value.ToString("F2") + "\n");
+		foreach (UIToggle t in Host.Components<UIToggle>())
+			sb.Append("  toggle " + PathOf(t.gameObject) + ": " + (t.value ? "on" : "off") + "\n");
 		foreach (GUIText t in Host.Components<GUIText>())
 			sb.Append("  text " + PathOf(t.gameObject) + ": " + t.text + "\n");
 		foreach (AudioSource a in Host.Components<AudioSource>().Where(a => a.isPlaying))

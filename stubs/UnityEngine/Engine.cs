@@ -289,6 +289,7 @@ namespace UnityEngine
 			PlayerPrefs.Unload();
 			Application.loadedLevelName = null;
 			Billing.isInited = Billing.purchasing = false;
+			GooglePlayConnection.ActionConnectionResultReceived = delegate { };
 			Everyplay.StopRecording();
 		}
 
