@@ -12,8 +12,8 @@ public class HeatTests : EngineTest
 		return int.Parse(t[0]) * 60 + int.Parse(t[1]);
 	}
 
-	/// <summary>A new tour with Eddie in slot 1, then the heat's wave scene loaded as MatchUps does.</summary>
-	static void NewTour()
+	/// <summary>A new tour with Eddie in slot 1, on the world map.</summary>
+	static void NewSlot()
 	{
 		Start("SaveSlots");
 		Frames(1);
@@ -21,6 +21,12 @@ public class HeatTests : EngineTest
 		Frames(40);
 		Tap("onEddie");
 		Frames(40);
+	}
+
+	/// <summary>A new tour, then the heat's wave scene loaded as MatchUps does.</summary>
+	static void NewTour()
+	{
+		NewSlot();
 		Global.firstCall = true;
 		Start("Snapper");
 		Frames(1);
@@ -29,12 +35,7 @@ public class HeatTests : EngineTest
 	[Fact]
 	public void AHeatRunsToTimeUpAndAWinMovesTheDrawOnToTheQuarterfinals()
 	{
-		Start("SaveSlots");
-		Frames(1);
-		Tap("OnSlot1");
-		Frames(40);
-		Tap("onEddie");
-		Frames(40);
+		NewSlot();
 		SurfersManager.Instance.opponentData.avgScore = -1000;
 		Tap("onMap");
 		Global.practice = 0;
