@@ -161,11 +161,9 @@ namespace UnityEngine
 				if (mb.started && mb.enabled) Call(mb, message, null, 0);
 		}
 
-		internal static void Frame()
+		/// <summary>Start, before its first frame, for each behaviour awake and not started; a renderer's object is told it is visible.</summary>
+		static void StartNew()
 		{
-			inFrame = true;
-			frame++;
-			Time.Advance();
 			foreach (MonoBehaviour mb in LiveComponents<MonoBehaviour>()) {
 				if (!mb.awoken || mb.started || !mb.enabled || mb.dying) continue;
 				mb.started = true;
@@ -177,6 +175,14 @@ namespace UnityEngine
 						if (c is MonoBehaviour v && v.awoken) Call(v, "OnBecameVisible", null, 0);
 				}
 			}
+		}
+
+		internal static void Frame()
+		{
+			inFrame = true;
+			frame++;
+			Time.Advance();
+			StartNew();
 			if (Time.timeScale > 0) {
 				Send("FixedUpdate");
 				foreach (Rigidbody body in LiveComponents<Rigidbody>()) body.Simulate();
