@@ -47,6 +47,7 @@ public static partial class Scenes
 		line.updateInterval = 0.1f;
 		line.waveSpeed = 1;
 		HeatUi();
+		Extras(spot);
 	}
 
 	/// <summary>The wave piece: 5 units wide, its face rising toward -z at 45 degrees to the crest, then its back.</summary>
@@ -106,6 +107,7 @@ public static partial class Scenes
 		GameObject rig = Obj("rig", model);
 		rig.AddComponent<SphereCollider>().radius = 1;
 		rig.AddComponent<Rigidbody>().isKinematic = true;
+		SurferExtras(model, rig, body);
 		return Host.Prefab(model);
 	}
 
