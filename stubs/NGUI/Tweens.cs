@@ -29,13 +29,13 @@ public abstract class UITweener : MonoBehaviour
 		elapsed += Time.Frame;
 		if (elapsed < delay) return;
 		float f = duration > 0 ? (elapsed - delay) / duration : 1;
-		if (style == Style.Once && f >= 1) { Finish(); return; }
+		if (style == Style.Once && f >= 1) { End(); return; }
 		if (style == Style.Loop) f %= 1;
 		else if (style == Style.PingPong) { f %= 2; if (f > 1) f = 2 - f; }
 		Sample(Ease(f));
 	}
 
-	void Finish()
+	void End()
 	{
 		Sample(1);
 		enabled = false;
