@@ -14,16 +14,23 @@ public abstract class UITweener : MonoBehaviour
 	public float delay;
 	public List<EventDelegate> onFinished = new List<EventDelegate>();
 	float duration, elapsed;
+	Vector3 from, to;
 
-	protected static T Begin<T>(GameObject go, float duration) where T : UITweener
+	/// <summary>Starts (or restarts) the tween of type T on go, from its value now to target.</summary>
+	protected static T Begin<T>(GameObject go, float duration, Vector3 target) where T : UITweener
 	{
 		T tw = go.GetComponent<T>() ?? go.AddComponent<T>();
 		tw.duration = duration;
 		tw.elapsed = tw.delay = 0;
 		tw.style = Style.Once;
 		tw.enabled = true;
+		tw.from = tw.Value;
+		tw.to = target;
 		return tw;
 	}
+
+	/// <summary>The tweened value (a position, a scale, or an alpha in x).</summary>
+	protected abstract Vector3 Value { get; set; }
 
 	void Update()
 	{
@@ -53,52 +60,23 @@ public abstract class UITweener : MonoBehaviour
 		}
 	}
 
-	protected abstract void Sample(float factor);
-
-	protected static Vector3 Lerp(Vector3 a, Vector3 b, float t) { return a + (b - a) * t; }
+	void Sample(float f) { Value = from + (to - from) * f; }
 }
 
 public class TweenPosition : UITweener
 {
-	Vector3 from, to;
-
-	public static TweenPosition Begin(GameObject go, float duration, Vector3 pos)
-	{
-		var tw = Begin<TweenPosition>(go, duration);
-		tw.from = go.transform.localPosition;
-		tw.to = pos;
-		return tw;
-	}
-
-	protected override void Sample(float f) { transform.localPosition = Lerp(from, to, f); }
+	public static TweenPosition Begin(GameObject go, float duration, Vector3 pos) { return Begin<TweenPosition>(go, duration, pos); }
+	protected override Vector3 Value { get { return transform.localPosition; } set { transform.localPosition = value; } }
 }
 
 public class TweenScale : UITweener
 {
-	Vector3 from, to;
-
-	public static TweenScale Begin(GameObject go, float duration, Vector3 scale)
-	{
-		var tw = Begin<TweenScale>(go, duration);
-		tw.from = go.transform.localScale;
-		tw.to = scale;
-		return tw;
-	}
-
-	protected override void Sample(float f) { transform.localScale = Lerp(from, to, f); }
+	public static TweenScale Begin(GameObject go, float duration, Vector3 scale) { return Begin<TweenScale>(go, duration, scale); }
+	protected override Vector3 Value { get { return transform.localScale; } set { transform.localScale = value; } }
 }
 
 public class TweenAlpha : UITweener
 {
-	float from, to;
-
-	public static TweenAlpha Begin(GameObject go, float duration, float alpha)
-	{
-		var tw = Begin<TweenAlpha>(go, duration);
-		tw.from = go.GetComponent<UIWidget>().alpha;
-		tw.to = alpha;
-		return tw;
-	}
-
-	protected override void Sample(float f) { GetComponent<UIWidget>().alpha = from + (to - from) * f; }
+	public static TweenAlpha Begin(GameObject go, float duration, float alpha) { return Begin<TweenAlpha>(go, duration, new Vector3(alpha, 0, 0)); }
+	protected override Vector3 Value { get { return new Vector3(GetComponent<UIWidget>().alpha, 0, 0); } set { GetComponent<UIWidget>().alpha = value.x; } }
 }

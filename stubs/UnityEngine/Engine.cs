@@ -88,7 +88,7 @@ namespace UnityEngine
 			foreach (Component c in go.components.ToArray())
 				if (c is Behaviour b) Awake(b);
 			foreach (Transform child in go.transform.children.ToArray())
-				if (child.gameObject.activeSelf) Wake(child.gameObject);
+				if (child.gameObject.active) Wake(child.gameObject);
 		}
 
 		internal static MethodInfo FindMethod(Type type, string name, int args = -1)

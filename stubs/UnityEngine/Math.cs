@@ -170,9 +170,7 @@ namespace UnityEngine
 
 	public struct Matrix4x4
 	{
-		public Vector3 translation, scale;
-		public Quaternion rotation;
-		public static Matrix4x4 TRS(Vector3 pos, Quaternion q, Vector3 s) { return new Matrix4x4 { translation = pos, rotation = q, scale = s }; }
+		public static Matrix4x4 TRS(Vector3 pos, Quaternion q, Vector3 s) { return new Matrix4x4(); }
 	}
 
 	public struct Bounds
