@@ -146,6 +146,17 @@ public class RidingTests : EngineTest
 		Assert.Contains(GameObject.FindGameObjectWithTag("wave").GetComponent<WaveMove>().bsWeight, w => w.value > 0);
 	}
 
+	[Fact]
+	public void LowDetailGivesTheWaveItsSpotsSlowMaterial()
+	{
+		Global.GameMode = 2;
+		Global.lowLevel = 1;
+		Start("Teahupoo");
+		Frames(3);
+		Assert.Equal("slow teahupoo", GameObject.FindGameObjectWithTag("wave").renderer.sharedMaterial.name);
+		Assert.Equal(0, Host.Errors);
+	}
+
 	[Theory]
 	[InlineData(100, 300, 200)]
 	[InlineData(600, 300, 600)]

@@ -14,8 +14,11 @@ public static partial class Scenes
 	static void BuildTrestles() { Wave(go => go.AddComponent<WaveTrestles>(), 3); }
 	static void BuildPipeline() { Wave(go => go.AddComponent<WavePipeline>(), 4); }
 
+	static readonly string[] slowMaterials = { "slow snapper", "slow teahupoo", "slow jbay", "slow trestles", "slow pipe" };
+
 	static void Wave(System.Func<GameObject, WavePoint> point, int spot)
 	{
+		Host.Resource("Materials/" + slowMaterials[spot], new Material { name = slowMaterials[spot] });
 		Sounds();
 		Surfers();
 		Obj("InputManager").AddComponent<InputManager>();
@@ -61,7 +64,9 @@ public static partial class Scenes
 		};
 		GameObject wave = Obj("wave");
 		wave.tag = "wave";
-		wave.AddComponent<SkinnedMeshRenderer>().sharedMesh = mesh;
+		SkinnedMeshRenderer skin = wave.AddComponent<SkinnedMeshRenderer>();
+		skin.sharedMesh = mesh;
+		skin.sharedMaterials = new[] { new Material { name = "face" }, new Material { name = "white water" } };
 		wave.AddComponent<MeshCollider>();
 		wave.AddComponent<WaveMove>();
 	}

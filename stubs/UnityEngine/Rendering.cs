@@ -48,7 +48,7 @@ namespace UnityEngine
 		public bool enabled { get; set; } = true;
 
 		public Material sharedMaterial { get { return materials[0]; } set { materials[0] = value; instance = null; } }
-		public Material[] sharedMaterials { get { return (Material[])materials.Clone(); } }
+		public Material[] sharedMaterials { get { return (Material[])materials.Clone(); } set { materials = (Material[])value.Clone(); instance = null; } }
 
 		public Material material {
 			get {
