@@ -1,6 +1,7 @@
 // Stand-in for the engine's math types: vectors, quaternions (Z-X-Y Euler order, 0-360), colours,
 // rectangles, matrices, bounds and Mathf.
 using System;
+using System.Collections.Generic;
 
 namespace UnityEngine
 {
@@ -177,6 +178,19 @@ namespace UnityEngine
 	{
 		public Vector3 center, size;
 		public Bounds(Vector3 center, Vector3 size) { this.center = center; this.size = size; }
+		internal Vector3 min { get { return center - size * 0.5f; } }
+		internal Vector3 max { get { return center + size * 0.5f; } }
+
+		/// <summary>The box around the points (there must be at least one).</summary>
+		internal static Bounds Enclose(IEnumerable<Vector3> points)
+		{
+			Vector3 lo = new Vector3(float.MaxValue, float.MaxValue, float.MaxValue), hi = -lo;
+			foreach (Vector3 w in points) {
+				lo = new Vector3(Math.Min(lo.x, w.x), Math.Min(lo.y, w.y), Math.Min(lo.z, w.z));
+				hi = new Vector3(Math.Max(hi.x, w.x), Math.Max(hi.y, w.y), Math.Max(hi.z, w.z));
+			}
+			return new Bounds((lo + hi) * 0.5f, hi - lo);
+		}
 	}
 
 	public static class Mathf

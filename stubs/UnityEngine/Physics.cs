@@ -2,6 +2,7 @@
 // rigid bodies that fall under gravity when not kinematic, and the collider types the scripts name.
 using System;
 using System.Collections.Generic;
+using System.Linq;
 
 namespace UnityEngine
 {
@@ -48,7 +49,7 @@ namespace UnityEngine
 		Quaternion placedRot;
 		internal Vector3[] world;
 		internal int[] tris;
-		internal Vector3 min, max;
+		internal Bounds box;
 
 		internal bool Place()
 		{
@@ -57,18 +58,10 @@ namespace UnityEngine
 			Quaternion r = transform.rotation;
 			if (placedMesh == sharedMesh && (object)placedMesh != null && p.Equals(placedPos) && s.Equals(placedScale) && r.Equals(placedRot)) return true;
 			placedMesh = sharedMesh; placedPos = p; placedScale = s; placedRot = r;
-			Vector3[] v = sharedMesh.vertices;
 			tris = sharedMesh.triangles;
-			world = new Vector3[v.Length];
-			min = new Vector3(float.MaxValue, float.MaxValue, float.MaxValue);
-			max = -min;
-			for (int i = 0; i < v.Length; i++) {
-				Vector3 w = p + r * new Vector3(v[i].x * s.x, v[i].y * s.y, v[i].z * s.z);
-				world[i] = w;
-				min = new Vector3(Math.Min(min.x, w.x), Math.Min(min.y, w.y), Math.Min(min.z, w.z));
-				max = new Vector3(Math.Max(max.x, w.x), Math.Max(max.y, w.y), Math.Max(max.z, w.z));
-			}
-			return true;
+			world = sharedMesh.vertices.Select(x => p + r * new Vector3(x.x * s.x, x.y * s.y, x.z * s.z)).ToArray();
+			if (world.Length > 0) box = Bounds.Enclose(world);
+			return world.Length > 0;
 		}
 
 		internal override Object Copy() { var c = (MeshCollider)base.Copy(); c.placedMesh = null; return c; }
@@ -97,7 +90,7 @@ namespace UnityEngine
 			bool any = false;
 			foreach (GameObject go in Engine.Live())
 				foreach (Component c in go.components) {
-					if (!(c is MeshCollider mc) || !mc.enabled || mc.dying || !mc.Place() || !HitsBox(origin, d, best, mc.min, mc.max)) continue;
+					if (!(c is MeshCollider mc) || !mc.enabled || mc.dying || !mc.Place() || !HitsBox(origin, d, best, mc.box.min, mc.box.max)) continue;
 					int[] tris = mc.tris;
 					for (int i = 0; i + 2 < tris.Length; i += 3) {
 						Vector3 a = mc.world[tris[i]], b = mc.world[tris[i + 1]], e = mc.world[tris[i + 2]];

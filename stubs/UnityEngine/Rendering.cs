@@ -2,6 +2,7 @@
 // keeps the state the scripts set and read (textures keep their pixels, audio sources their playing state).
 using System;
 using System.Collections.Generic;
+using System.Linq;
 
 namespace UnityEngine
 {
@@ -63,13 +64,7 @@ namespace UnityEngine
 			get {
 				Mesh m = BoundsMesh;
 				if (m == null || m.vertices.Length == 0) return new Bounds(transform.position, Vector3.zero);
-				Vector3 min = new Vector3(float.MaxValue, float.MaxValue, float.MaxValue), max = -min;
-				foreach (Vector3 v in m.vertices) {
-					Vector3 w = transform.TransformPoint(v);
-					min = new Vector3(Math.Min(min.x, w.x), Math.Min(min.y, w.y), Math.Min(min.z, w.z));
-					max = new Vector3(Math.Max(max.x, w.x), Math.Max(max.y, w.y), Math.Max(max.z, w.z));
-				}
-				return new Bounds((min + max) * 0.5f, max - min);
+				return Bounds.Enclose(m.vertices.Select(transform.TransformPoint));
 			}
 		}
 
