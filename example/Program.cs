@@ -47,15 +47,13 @@ public static class Program
 	public static bool Tap(string method, string arg)
 	{
 		int args = arg == null ? 0 : 1;
-		foreach (MonoBehaviour mb in Host.Components<MonoBehaviour>().Where(b => b.enabled).ToArray())
-			for (Type t = mb.GetType(); t != typeof(MonoBehaviour); t = t.BaseType) {
-				MethodInfo m = t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)
-					.FirstOrDefault(x => x.Name == method && x.GetParameters().Length == args);
-				if (m == null) continue;
-				object[] values = args == 0 ? null : new[] { Convert.ChangeType(arg, m.GetParameters()[0].ParameterType, CultureInfo.InvariantCulture) };
-				m.Invoke(mb, values);
-				return true;
-			}
+		foreach (MonoBehaviour mb in Host.Components<MonoBehaviour>().Where(b => b.enabled).ToArray()) {
+			MethodInfo m = Host.Method(mb, method, args);
+			if (m == null) continue;
+			object[] values = args == 0 ? null : new[] { Convert.ChangeType(arg, m.GetParameters()[0].ParameterType, CultureInfo.InvariantCulture) };
+			m.Invoke(mb, values);
+			return true;
+		}
 		return false;
 	}
 

@@ -25,6 +25,9 @@ namespace UnityEngine
 		public static IEnumerable<T> Components<T>() where T : Component { return Engine.LiveComponents<T>(); }
 		public static void Quit() { Engine.Quit(); }
 
+		/// <summary>The behaviour's method of that name taking that many arguments, public or not, as messages find it.</summary>
+		public static MethodInfo Method(MonoBehaviour mb, string name, int args) { return Engine.FindMethod(mb.GetType(), name, args); }
+
 		/// <summary>Makes a GameObject an asset: never found or updated, copied by Instantiate.</summary>
 		public static GameObject Prefab(GameObject go) { go.isAsset = true; return go; }
 
