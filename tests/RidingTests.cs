@@ -5,6 +5,10 @@ using Xunit;
 
 public class RidingTests : EngineTest
 {
+	static FieldInfo Hidden<T>(string name) { return typeof(T).GetField(name, BindingFlags.Instance | BindingFlags.NonPublic); }
+
+	static WaveJoint[] Joints(WavePoint wp) { return (WaveJoint[])Hidden<WavePoint>("waveJointArray").GetValue(wp); }
+
 	static void Practice(string scene)
 	{
 		Global.practice = 2;
@@ -50,7 +54,7 @@ public class RidingTests : EngineTest
 		Strokes(strokes);
 		Frames(10 - strokes);
 		PlayerPhysic p = Player;
-		bool stood = (bool)typeof(PlayerPhysic).GetField("takeoff", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(p);
+		bool stood = (bool)Hidden<PlayerPhysic>("takeoff").GetValue(p);
 		Assert.Equal(outcome, stood ? "ride" : p.wipeout ? "fail" : "paddle");
 	}
 
@@ -81,8 +85,8 @@ public class RidingTests : EngineTest
 		Start("Snapper");
 		Frames(2);
 		PlayerPhysic p = Player;
-		typeof(PlayerPhysic).GetField("takeoff", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(p, true);
-		typeof(PlayerPhysic).GetField("myScore", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(p, score);
+		Hidden<PlayerPhysic>("takeoff").SetValue(p, true);
+		Hidden<PlayerPhysic>("myScore").SetValue(p, score);
 		typeof(PlayerPhysic).GetMethod("PullOut", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(p, null);
 		Assert.Equal(big, Text("UI Root/BigScore"));
 		Assert.Equal(word, Text("UI Root/HeatResult"));
@@ -134,7 +138,7 @@ public class RidingTests : EngineTest
 		Start(scene);
 		Frames(1);
 		var wp = GameObject.Find("WavePoint").GetComponent<WavePoint>();
-		var joints = (WaveJoint[])typeof(WavePoint).GetField("waveJointArray", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(wp);
+		var joints = Joints(wp);
 		Assert.Equal(wp.quantity - 1, joints.Length);
 		Assert.Equal(starting, joints.TakeWhile(j => j.delay == 0).Count());
 		string modeOne = string.Join(" ", Enumerable.Range(0, joints.Length).Where(i => joints[i].mode == 1 && (i == 0 || joints[i - 1].mode == 0))
@@ -167,7 +171,7 @@ public class RidingTests : EngineTest
 		Start("Snapper");
 		Frames(1);
 		var wp = GameObject.Find("WavePoint").GetComponent<WavePoint>();
-		var joints = (WaveJoint[])typeof(WavePoint).GetField("waveJointArray", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(wp);
+		var joints = Joints(wp);
 		joints[2].totalValue = here;
 		joints[3].totalValue = next;
 		Assert.Equal(state, wp.GetWaveState(-10));
