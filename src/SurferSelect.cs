@@ -17,10 +17,10 @@ public class SurferSelect : MonoBehaviour {
 		SoundManager.Instance.PlaySE(7);
 		if(Global.GameMode==0){
 			SurfersManager.Instance.InitTourPoints();
-			SurfersManager.Instance.InitTournament();
-			Debug.Log("InitTournament");
 			SurfersManager.Instance.InitSurfer(surferNo);
 			Debug.Log("InitSurfer");
+			SurfersManager.Instance.InitTournament();
+			Debug.Log("InitTournament");
 			slotNames[Global.saveSlotNo]=SurfersManager.Instance.playerData.name;
 			PlayerPrefsX.SetStringArray("SlotNames",slotNames);
 			Debug.Log("SlotNames");

@@ -18,6 +18,10 @@ public class TourStartTests : EngineTest
 		Start("Title");
 		Taps("onWorldTour", "OnSlot1", "onEddie");
 		Assert.Equal("WorldMap", Scene);
+		SurfersManager sm = SurfersManager.Instance;
+		int seat = 0;
+		while (sm.GetTournamentData(seat).name != "Eddie") seat++;
+		Assert.Equal(sm.GetTournamentData(seat ^ 1).name, sm.opponentData.name);	// the one MatchUps pairs
 		Host.Quit();
 		Global.spotNo = 3;	// stale state the saved slot must replace
 		Global.roundNo = 2;
