@@ -22,6 +22,7 @@ public class Opening : MonoBehaviour {
 		SoundManager.Instance.volume.SE = PlayerPrefs.GetFloat("SE",1.0f);
 
 		Global.lowLevel = PlayerPrefs.GetInt("LowLevel",Global.lowLevel);
+		Global.showPractice = PlayerPrefs.GetInt("ShowPractice",1);
 
 		SoundManager.Instance.PlaySE(SoundManager.SE_NO.SWELL,0,true,0.0f,0.0f);
 		SoundManager.Instance.SetSEVol(SoundManager.SE_NO.SWELL,1.0f,2.0f);
