@@ -32,33 +32,46 @@ public class HeatTests : EngineTest
 		Frames(1);
 	}
 
-	[Fact]
-	public void AHeatRunsToTimeUpAndAWinMovesTheDrawOnToTheQuarterfinals()
+	/// <summary>Strokes into each wave of the heat, then either turns up the face for a second and
+	/// back down for a sixth, over and over, or goes straight, until the heat is over.</summary>
+	static void RideTheHeat(bool turns)
+	{
+		for (int wave = 0; Scene == "Snapper"; wave++) {
+			PlayerPhysic p = Player;
+			Strokes(10);
+			for (int f = 0; !p.pullout && !p.wipeout; f++) {
+				Host.Axis(turns ? (f % 35 < 30 ? 1 : -1) : 0);
+				Frames(1);
+			}
+			Host.Axis(0);
+			while (Scene == "Snapper" && GameObject.Find("Player")?.GetComponent<PlayerPhysic>() == p) Frames(1);
+			Frames(3);
+			if (Scene == "Snapper" && wave == 1) Assert.True(Clock() < 1800 && Text("UI Root/ScoreBoardPlayer/Name") == "Eddie");
+		}
+	}
+
+	[Theory]
+	[InlineData(true, "Round")]
+	[InlineData(false, "Result")]
+	public void AHeatRunsToTimeUpAndIsWonByRidingWithTurnsWhichMovesTheDrawOnToTheQuarterfinals(bool turns, string scene)
 	{
 		NewSlot();
-		SurfersManager.Instance.opponentData.avgScore = -1000;
 		Tap("onMap");
 		Global.practice = 0;
 		Frames(40);
 		Tap("onScreen");
 		Frames(30);
 		Tap("OnScreen");
-		Frames(40);
-		Assert.Equal("Snapper", Scene);
-		bool counted = false;
-		for (int wave = 0; wave < 40 && Scene == "Snapper"; wave++) {
-			Strokes(10);
-			Host.Axis(1);
-			Frames(170);
-			if (Scene == "Snapper" && wave == 2) counted = Clock() < 1800 && Text("UI Root/ScoreBoardPlayer/Name") == "Eddie";
-		}
-		Assert.True(counted);
-		Assert.Equal("Round", Scene);
+		while (Scene != "Snapper") Frames(1);
+		Frames(3);
+		RideTheHeat(turns);
+		Assert.Equal(scene, Scene);
+		Assert.Equal(turns, Board.playerScoreTotal > Board.opponentScoreTotal);
+		if (!turns) return;
 		Assert.Equal("QUARTERFINALS", Text("roundframe/round"));
 		Assert.Equal(1, Global.roundNo);
 		Assert.Equal(8, SurfersManager.Instance.data.Count(s => s.points == 4000));
 		Assert.Equal(0, SurfersManager.Instance.playerData.points);
-		Assert.Equal(0, Host.Errors);
 	}
 
 	[Theory]
@@ -159,7 +172,6 @@ public class HeatTests : EngineTest
 		Frames(3);
 		Assert.Equal("PRACTICE", Text("UI Root/TimeAndRound/RoundName"));
 		Strokes(10);
-		Host.Axis(1);
 		Frames(100);
 		Assert.Equal("HEAT STARTS", Text("UI Root/HeatResult"));
 		Frames(160);

@@ -34,9 +34,7 @@ public class ModesTests : EngineTest
 			Assert.True(wave < 40, "no time up");
 			PlayerPhysic p = Player;
 			Strokes(10);
-			Host.Axis(1);
 			Until(() => p.pullout || p.wipeout);
-			Host.Axis(0);
 			sum += int.TryParse(Text("BigScore"), out int score) ? score : 0;
 			Assert.Equal(sum + " PTS.", Text("ScoreBoard/TotalScore"));
 			Until(() => p == null || GameObject.Find("WIN") != null, 200);
@@ -72,7 +70,6 @@ public class ModesTests : EngineTest
 		Assert.Null(GameObject.Find("ScoreBoardPlayer"));
 		PlayerPhysic first = Player;
 		Strokes(10);
-		Host.Axis(1);
 		Until(() => first == null);
 		Frames(2);
 		Assert.Equal("Snapper", Scene);

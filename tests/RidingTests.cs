@@ -26,8 +26,7 @@ public class RidingTests : EngineTest
 		PlayerPhysic first = Player;
 		Strokes(10);
 		Assert.NotEqual(PlayerPhysic.STATE_PADDLE, first.surferState);
-		Host.Axis(1);
-		Frames(120);
+		Frames(40);
 		Assert.True(first.pullout || first.wipeout);
 		Assert.Matches("^[0-9]+$", Text("UI Root/BigScore"));
 		Assert.Equal(1, Global.practice);
@@ -68,7 +67,7 @@ public class RidingTests : EngineTest
 		PlayerPhysic p = Player;
 		Strokes(10);
 		Host.Axis(axis);
-		Frames(100);
+		for (int f = 0; f < 1200 && !p.wipeout && !p.pullout; f++) Frames(1);
 		Assert.Equal(end, p.wipeout ? "WipeOut" : p.pullout ? "PullOut" : "riding");
 	}
 

@@ -1,12 +1,13 @@
 // The five wave scenes (Global.scenes): one spot each, with its WavePoint subclass, the wave
-// template (a ramp strip with 18 blend shapes), the player with its board and surfer models, the
-// heat's UI, the Timer, the ScoreManager, the pause button and the board store prefab.
+// template (a ramp strip with a white-water crest and 18 blend shapes), the player with its board
+// and surfer models, the heat's UI, the Timer, the ScoreManager, the pause button and the board
+// store prefab.
 using System.Linq;
 using UnityEngine;
 
 public static partial class Scenes
 {
-	const float WaveHeight = 4;
+	const float WaveHeight = 6;
 
 	static void BuildSnapper() { Wave(go => go.AddComponent<WaveSnapper>(), 0); }
 	static void BuildTeahupoo() { Wave(go => go.AddComponent<WaveTeahupoo>(), 1); }
@@ -32,7 +33,7 @@ public static partial class Scenes
 		WavePoint wp = point(Obj("WavePoint"));
 		wp.spotNo = spot;
 		wp.quantityLeft = wp.quantityRight = 100;
-		wp.waveSpeed = Enumerable.Repeat(10f, 10).ToArray();
+		wp.waveSpeed = Enumerable.Repeat(35f, 10).ToArray();	// the break keeps pace with a rider
 		WaveTemplate();
 		Obj("flatface", null, 0, -0.2f, 0).AddComponent<Renderer>();
 
@@ -53,15 +54,16 @@ public static partial class Scenes
 		Extras(spot);
 	}
 
-	/// <summary>The wave piece: 5 units wide, its face rising toward -z at 45 degrees to the crest, then its back.</summary>
+	/// <summary>The wave piece: 5 units wide, its face rising toward -z at 45 degrees, the lip's last
+	/// tenth and a one-unit flat crest in white water (the second submesh), then its back.</summary>
 	static void WaveTemplate()
 	{
 		float h = WaveHeight;
-		var mesh = new Mesh {
-			vertices = new[] { new Vector3(-2.5f, 0, 0), new Vector3(2.5f, 0, 0), new Vector3(2.5f, h, -h), new Vector3(-2.5f, h, -h), new Vector3(-2.5f, 0, -2 * h), new Vector3(2.5f, 0, -2 * h) },
-			triangles = new[] { 0, 1, 2, 0, 2, 3, 3, 2, 5, 3, 5, 4 },
-			blendShapeCount = 18
-		};
+		float[] z = { 0, 0.1f - h, -h, -h - 1, -2 * h - 1 }, y = { 0, h - 0.1f, h, h, 0 };
+		var mesh = new Mesh { vertices = z.SelectMany((zi, i) => new[] { new Vector3(-2.5f, y[i], zi), new Vector3(2.5f, y[i], zi) }).ToArray(), blendShapeCount = 18, subMeshCount = 2 };
+		System.Func<int, int[]> strip = i => new[] { 2 * i, 2 * i + 1, 2 * i + 3, 2 * i, 2 * i + 3, 2 * i + 2 };
+		mesh.SetTriangles(strip(0).Concat(strip(3)).ToArray(), 0);
+		mesh.SetTriangles(strip(1).Concat(strip(2)).ToArray(), 1);
 		GameObject wave = Obj("wave");
 		wave.tag = "wave";
 		SkinnedMeshRenderer skin = wave.AddComponent<SkinnedMeshRenderer>();
@@ -79,7 +81,7 @@ public static partial class Scenes
 		player.AddComponent<BoxCollider>();
 		PlayerPhysic pp = player.AddComponent<PlayerPhysic>();
 		pp.waveVelocity = new Vector3(0, 0.3f, -3);
-		pp.pullOutZ = -WaveHeight;
+		pp.pullOutZ = -WaveHeight - 1.5f;	// past the crest
 		pp.waveHeightMax = WaveHeight;
 		pp.waveHeightMin = 2;
 		pp.tubeLimitMax = -2.5f;

@@ -16,8 +16,12 @@ namespace UnityEngine
 			get { var all = new List<int>(); foreach (int[] s in subMeshes) all.AddRange(s); return all.ToArray(); }
 			set { subMeshes = new List<int[]> { value }; }
 		}
-		public int subMeshCount { get { return subMeshes.Count; } }
+		public int subMeshCount {
+			get { return subMeshes.Count; }
+			set { while (subMeshes.Count < value) subMeshes.Add(new int[0]); subMeshes.RemoveRange(value, subMeshes.Count - value); }
+		}
 		public int[] GetTriangles(int submesh) { return subMeshes[submesh]; }
+		public void SetTriangles(int[] triangles, int submesh) { subMeshes[submesh] = triangles; }
 
 		internal void CopyTo(Mesh m)
 		{
