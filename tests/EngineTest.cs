@@ -33,6 +33,15 @@ public abstract class EngineTest : IDisposable
 	protected static bool Playing(string clip) { return Host.Components<AudioSource>().Any(a => a.isPlaying && a.clip.name == clip); }
 	protected static PlayerPhysic Player { get { return GameObject.Find("Player").GetComponent<PlayerPhysic>(); } }
 
+	/// <summary>Runs frames until done holds, failing after max frames.</summary>
+	protected static void Until(Func<bool> done, int max = 300)
+	{
+		for (int i = 0; !done(); i++) {
+			Assert.True(i < max, "timed out");
+			Frames(1);
+		}
+	}
+
 	/// <summary>Paddle strokes: A pressed and released, two frames each.</summary>
 	protected static void Strokes(int n)
 	{

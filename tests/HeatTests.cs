@@ -44,7 +44,7 @@ public class HeatTests : EngineTest
 				Frames(1);
 			}
 			Host.Axis(0);
-			while (Scene == "Snapper" && GameObject.Find("Player")?.GetComponent<PlayerPhysic>() == p) Frames(1);
+			Until(() => Scene != "Snapper" || GameObject.Find("Player")?.GetComponent<PlayerPhysic>() != p, 600);
 			Frames(3);
 			if (Scene == "Snapper" && wave == 1) Assert.True(Clock() < 1800 && Text("UI Root/ScoreBoardPlayer/Name") == "Eddie");
 		}
@@ -62,7 +62,7 @@ public class HeatTests : EngineTest
 		Tap("onScreen");
 		Frames(30);
 		Tap("OnScreen");
-		while (Scene != "Snapper") Frames(1);
+		Until(() => Scene == "Snapper");
 		Frames(3);
 		RideTheHeat(turns);
 		Assert.Equal(scene, Scene);

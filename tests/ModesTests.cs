@@ -4,14 +4,6 @@ using Xunit;
 
 public class ModesTests : EngineTest
 {
-	static void Until(Func<bool> done, int max = 300)
-	{
-		for (int i = 0; !done(); i++) {
-			Assert.True(i < max, "timed out");
-			Frames(1);
-		}
-	}
-
 	// The spot choice in a mode (1 score attack, 2 free ride), as Title and SurferSelect leave it.
 	static void Spot(int mode, string handler = "onSnapper", string scene = "Snapper")
 	{

@@ -67,7 +67,7 @@ public class RidingTests : EngineTest
 		PlayerPhysic p = Player;
 		Strokes(10);
 		Host.Axis(axis);
-		for (int f = 0; f < 1200 && !p.wipeout && !p.pullout; f++) Frames(1);
+		Until(() => p.wipeout || p.pullout, 1200);
 		Assert.Equal(end, p.wipeout ? "WipeOut" : p.pullout ? "PullOut" : "riding");
 	}
 
