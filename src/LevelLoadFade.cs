@@ -137,7 +137,7 @@ public class LevelLoadFade : MonoBehaviour
 		
 		_fadeTexture = null;
 		Destroy(fadeTexture);
-		Destroy(this);
+		Destroy(gameObject);
 	}
 	
 	// Singleton in shorthanded version

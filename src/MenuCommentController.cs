@@ -23,6 +23,7 @@ public class MenuCommentController : MonoBehaviour
 	{
 		if(showing <= STATE_FADEOUT && Application.systemLanguage == SystemLanguage.Japanese){
 			showing = STATE_FADEIN;
+			StopCoroutine("HideExec");
 			TweenAlpha.Begin(this.gameObject,0.3f,0.8f);
 		}
 	}

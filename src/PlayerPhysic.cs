@@ -305,7 +305,7 @@ public class PlayerPhysic : MyBehaviour
 		isGoofy = SurfersManager.Instance.playerData.isGoofy;
 	
 		surfer.transform.parent = player.transform;
-		surfer.transform.position.Set(0, -0.03f, 0);
+		surfer.transform.localPosition = new Vector3(0, -0.03f, 0);
 		surfer.transform.localEulerAngles = new Vector3( -10, 0, 0f);
 
 		// Setup animation
@@ -399,6 +399,7 @@ public class PlayerPhysic : MyBehaviour
 			GameObject sidecam = GameObject.Find("SideCamPos");
 			Vector3 p=sidecam.transform.position;
 			p.Set(-sidecam.transform.position.x,sidecam.transform.position.y,sidecam.transform.position.z);
+			sidecam.transform.position = p;
 		}
 		GameObject flatface = GameObject.Find("flatface");
 		float l;
@@ -547,7 +548,7 @@ public class PlayerPhysic : MyBehaviour
 	
 		wipeout = true;
 		Debug.Log("Wipe out");
-		if((surferPos.y>=-0.2f) && (waveDirectionLeft && surferPos.x<=-15.0f) || (!waveDirectionLeft && surferPos.x>=15.0f)){
+		if((surferPos.y>=-0.2f) && ((waveDirectionLeft && surferPos.x<=-15.0f) || (!waveDirectionLeft && surferPos.x>=15.0f))){
 			isWhiteWater=true;
 		}
 		
@@ -626,7 +627,7 @@ public class PlayerPhysic : MyBehaviour
 			r.GetComponent<SphereCollider>().enabled = true;
 			s.rigidbody.isKinematic = false;
 			r.rigidbody.isKinematic = false;
-			r.rigidbody.angularVelocity.Set(MAX_LEAN_ANGLE,0,0);
+			r.rigidbody.angularVelocity = new Vector3(MAX_LEAN_ANGLE,0,0);
 			s.rigidbody.transform.position =surferPos+q*Vector3.up*0.2f;
 			s.rigidbody.velocity = q*Vector3.forward*5.0f;
 			r.rigidbody.velocity = q*Vector3.forward*-1.0f;
@@ -1329,7 +1330,7 @@ public class PlayerPhysic : MyBehaviour
 							SetBSAlley();
 						}
 					}
-					if(InputManager.DirH<0 && v.x<0){
+					if(InputManager.DirH<0 && v.x>0){
 						v.Set(0,v.y,v.z);
 					}
 				//spin right
@@ -1349,7 +1350,7 @@ public class PlayerPhysic : MyBehaviour
 							SetFSAlley();
 						}
 					}
-					if(InputManager.DirH>0 && v.x>0){
+					if(InputManager.DirH>0 && v.x<0){
 						v.Set(0,v.y,v.z);
 					}
 				}
@@ -1914,7 +1915,7 @@ public class PlayerPhysic : MyBehaviour
 						limit=0.2f;
 					}
 				} 
-				if(criticalTime>0.1f){
+				if(criticalTime>limit){
 						WipeOut();
 				}
 				criticalTime+=Time.deltaTime;
@@ -2271,7 +2272,7 @@ public class PlayerPhysic : MyBehaviour
 			rig.GetComponent<SphereCollider>().enabled = true;
 			surfboard.rigidbody.isKinematic = false;
 			rig.rigidbody.isKinematic = false;
-			rig.rigidbody.angularVelocity.Set(MAX_LEAN_ANGLE,0,0);
+			rig.rigidbody.angularVelocity = new Vector3(MAX_LEAN_ANGLE,0,0);
 			rig.rigidbody.MovePosition(surferPos+new Vector3(0.0f, 0.0f,0.5f));
 			surfboard.rigidbody.transform.position = surferPos+(q*Vector3.up)*0.2f;
 			surfboard.rigidbody.velocity = (q*Vector3.forward)*5.0f;

@@ -308,6 +308,9 @@ public class ScoreManager : MonoBehaviour
 						TweenPosition tp = TweenPosition.Begin (playerDiffBG, duration, new Vector3 (diffBGPosX - diffBGWidth, playerDiffBG.transform.localPosition.y, playerDiffBG.transform.localPosition.z));
 						TweenPosition tp2 = TweenPosition.Begin (opponentDiffBG, duration, new Vector3 (diffBGPosX - diffBGWidth, opponentDiffBG.transform.localPosition.y, opponentDiffBG.transform.localPosition.z));
 						EventDelegate.Set (tp2.onFinished, UpdateScoreBoard);
+				} else {
+						UpdateScoreBoard ();
+						return;
 				}
 				diffHide = true;
 		}

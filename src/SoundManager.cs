@@ -162,14 +162,12 @@ public class SoundManager : MonoBehaviour
 						object[] p = { index, duration, vol };
 						StartCoroutine ("FadeSE", p);
 				}
-				if (loop) {
-						SEsources [index].source.loop = true;
-				}
-				if (delay != 0.0f) {
+				SEsources [index].source.loop = loop;
+				if (delay == 0.0f) {
 						SEsources [index].source.Play ();
 			
 						// 音高をずらす.
-						SEsources [index].source.pitch += Random.Range (-0.1f, 0.1f);
+						SEsources [index].source.pitch = 1.0f + Random.Range (-0.1f, 0.1f);
 				} else {
 						SEsources [index].source.PlayDelayed (delay);
 				}
@@ -181,7 +179,7 @@ public class SoundManager : MonoBehaviour
 				float duration = (float)parameters [1];
 				float targetVol = (float)parameters [2];
 				float currentTime = 0.0f;
-				float firstVol = SEsources [index].source.volume;
+				float firstVol = SEsources [index].vol;
 		
 				while (duration > currentTime) {
 						SEsources [index].vol = Mathf.Lerp (firstVol, targetVol, currentTime / duration);

@@ -15,8 +15,10 @@ public class TimeLeft : MonoBehaviour {
 			min--;
 			if(min<0){
 				min=0;
+				sec=0.0f;
+			}else{
+				sec+=60.0f;
 			}
-			sec+=60.0f;
 		}
 
 		string secs="00"+((int)sec).ToString();

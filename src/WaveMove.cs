@@ -117,6 +117,7 @@ public class WaveMove : MyBehaviour {
 
 		if(visible && smRenderer.enabled){
 
+			bool wallOn = false;
 			//　ブレンドシェイプ数ループ
 			for ( int i = 0; i < bsWeight.Length; ++i ) {
 
@@ -131,8 +132,8 @@ public class WaveMove : MyBehaviour {
 
 					if(wall != null){
 						if((i == 12 || i==13)  && pf.landing){
-						wall.enabled = true;
-						}else{
+						wall.enabled = wallOn = true;
+						}else if(!wallOn){
 							wall.enabled = false;
 						}
 					}
@@ -145,6 +146,7 @@ public class WaveMove : MyBehaviour {
 			//　バックしたメッシュから衝突判定メッシュ作成
 			Mesh bakeMesh = new Mesh();
 			smRenderer.BakeMesh(bakeMesh);
+			Destroy(meshCollider.sharedMesh);
 			meshCollider.sharedMesh = bakeMesh;			
 			changed = false;
 		}

@@ -91,6 +91,7 @@ public class WavePipeline : WavePoint {
 		float startDelay;
 		if(waveJointArray[startPos].delay>0f){startDelay = waveJointArray[startPos].delay;}else{startDelay = startPos;}
 		
+		i = startPos;
 		while(i<startPos+length){
 			waveJointArray[i].delay = startDelay+(i*0.1f);
 			waveJointArray[i].shoulderWait = wait;
@@ -133,7 +134,8 @@ public class WavePipeline : WavePoint {
 		for(int j=1; j<=peakHalfWidth; j++){
 			
 			//閾値を半分に
-			waveJointArray[j].nextThreshold = 40f;
+			waveJointArray[peakPos+j].nextThreshold = 40f;
+			waveJointArray[peakPos-j].nextThreshold = 40f;
 			
 			if(endMode>=0 && j==peakHalfWidth){
 				waveJointArray[peakPos+j].mode = endMode;

@@ -149,7 +149,9 @@ public class WavePoint : MyBehaviour {
 		if(Global.lowLevel!=0){
 			Material mat = Resources.Load("Materials/"+slowMaterials[Global.spotNo]) as Material;
 			wave.renderer.sharedMaterial = mat;
-			wave.renderer.sharedMaterials[1] = mat;
+			mats = wave.renderer.sharedMaterials;
+			mats[1] = mat;
+			wave.renderer.sharedMaterials = mats;
 			GameObject.Find("flatface").renderer.sharedMaterial = mat;
 		}
 

@@ -130,7 +130,7 @@ public class RidingTests : EngineTest
 	[InlineData("Teahupoo", 5, "")]
 	[InlineData("Jbay", 3, "38-42 53-57")]
 	[InlineData("Trestles", 3, "13-32 38-47 53-62")]
-	[InlineData("Pipeline", 6, "")]
+	[InlineData("Pipeline", 5, "")]
 	public void EachSpotLaysOutItsJointsAndBreaksThemOverTime(string scene, int starting, string breaks)
 	{
 		Global.GameMode = 2;
@@ -144,9 +144,13 @@ public class RidingTests : EngineTest
 			.Select(i => i + "-" + Enumerable.Range(i, joints.Length - i).TakeWhile(k => joints[k].mode == 1).Last()));
 		Assert.Equal(breaks, modeOne);
 		Assert.Contains(joints.Skip(starting), j => j.delay > 0);
+		Assert.Equal(scene == "Pipeline" ? 40 : 50, joints[27].nextThreshold);	// the Pipeline's peaks link sooner
+		Assert.Equal(50, joints[1].nextThreshold);
+		Mesh[] baked = Host.Components<WaveMove>().Select(w => w.GetComponent<MeshCollider>().sharedMesh).ToArray();
 		Frames(30);
 		Assert.True(joints[0].totalValue > 0);
 		Assert.Contains(GameObject.FindGameObjectWithTag("wave").GetComponent<WaveMove>().bsWeight, w => w.value > 0);
+		Assert.Contains(baked, m => m == null);	// a piece baked anew lets its old collider mesh go
 	}
 
 	[Fact]

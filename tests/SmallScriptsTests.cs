@@ -32,8 +32,8 @@ public class SmallScriptsTests : EngineTest
 	[Theory]
 	[InlineData(10, 9.5f, "10:09")]
 	[InlineData(5, 0f, "04:59")]
-	[InlineData(0, 0.2f, "00:59")]
-	public void TimeLeftCountsDownTenSecondsASecondAsMmSsAndStopsAtZeroMinutes(int min, float sec, string text)
+	[InlineData(0, 0.2f, "00:00")]
+	public void TimeLeftCountsDownTenSecondsASecondAsMmSsAndStopsAtZero(int min, float sec, string text)
 	{
 		Snapper();
 		TimeLeft t = GameObject.Find("TimeLeftGui").GetComponent<TimeLeft>();

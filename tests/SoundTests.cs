@@ -59,13 +59,14 @@ public class SoundTests : EngineTest
 	}
 
 	[Fact]
-	public void SoundEffectsEndLoopFadeInAndFadeOutToAStop()
+	public void SoundEffectsWaitTheirDelayEndLoopFadeInAndFadeOutToAStop()
 	{
 		SoundManager sound = Sound();
 		sound.PlaySE(4);
 		sound.PlaySE(5, 0.5f, true, 1);
+		sound.PlaySE(6, 1, false, 0, 1);
 		Frames(40);
-		Assert.Equal(new[] { "SE5" }, PlayingNow());
+		Assert.Equal(new[] { "SE5", "SE6" }, PlayingNow());
 		Assert.Equal(0.5f, Source("SE5").volume, 1);
 		sound.SetSEVol(5, 0, 0.5f);
 		Frames(20);
