@@ -67,7 +67,7 @@ public class CamController : MonoBehaviour {
 					}
 				}
 
-				//plan136 round tube を抜けた際、パイプ上部に一瞬カメラが行くのを防ぐ
+				//round tube を抜けた際、パイプ上部に一瞬カメラが行くのを防ぐ
 				if(playerPhysic.tube == 0){
 					iTween.MoveUpdate(gameObject, iTween.Hash("position", targetPos, "time", 5f));
 				}else{
@@ -79,7 +79,7 @@ public class CamController : MonoBehaviour {
 				
 			}else{
 			
-				//plan101 チューブ時にカメラがブレるバグ修正
+				//チューブ時にカメラがブレるバグ修正
 				if(((playerPhysic.tube != 0) && (playerPhysic.isWhiteWater == false)) || frontBarrel){
 					//チューブ内の処理
 					camDist = tubeCamDist;

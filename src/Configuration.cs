@@ -36,7 +36,7 @@ public class Configuration : MonoBehaviour
 		SoundManager.Instance.PlaySE((int)SoundManager.SeID.Footstep2, 1.0f, false, 0f, 0f);
 	}
 
-	//plan135 ロー設定
+	//ロー設定
 	public void OnLowLevel()
 	{
 		if(UIToggle.current.value){
