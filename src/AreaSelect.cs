@@ -16,7 +16,7 @@ public class AreaSelect : MonoBehaviour {
 		}
 		Global.spotNo = spot;
 		Global.firstCall = true;
-		SoundManager.Instance.PlaySE(7);
+		SoundManager.Instance.PlaySE(SoundManager.SE_NO.DECIDE);
 		SoundManager.Instance.FadeOutBGM(0.5f);
 		LevelLoadFade.FadeAndLoadLevel(Global.scenes[spot], 0.5f, 0.5f, Color.white);
 	}

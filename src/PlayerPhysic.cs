@@ -1099,7 +1099,7 @@ public class PlayerPhysic : MyBehaviour
 							boardDamage.AddDamage(damageValue);
 						}
 						//AddScore
-						if(airState==2){
+						if(airState==AIRSTATE_BASIC_FS){
 							if(!waveDirectionLeft){
 								variety |= VARIETY_AERIAL;//FSAIRによる
 							}else{
@@ -1287,7 +1287,7 @@ public class PlayerPhysic : MyBehaviour
 			float dot = GetDotPlayerAndUp();
 			if(surferState==STATE_RIDE_GRIP && v.y >0.01f)	//larial
 			{	
-				airState = 0;
+				airState = AIRSTATE_NONE;
 
 				// for stall jump
 				if(InputManager.A){
@@ -1316,14 +1316,14 @@ public class PlayerPhysic : MyBehaviour
 				//spin left
 				if(v.x>0){
 					if(dot<0.9){
-						airState = 2;
+						airState = AIRSTATE_BASIC_FS;
 						if(!isGoofy){
 							SetFSAir();
 						}else{
 							SetBSAir();
 						}
 					}else{
-						airState = 6;
+						airState = AIRSTATE_ALLEY_FS;
 						if(!isGoofy){
 						    SetFSAlley();
 						}else{
@@ -1336,14 +1336,14 @@ public class PlayerPhysic : MyBehaviour
 				//spin right
 				}else{
 					if(dot<0.9){
-						airState = 3;
+						airState = AIRSTATE_BASIC_BS;
 						if(!isGoofy){
 						    SetBSAir();
 						}else{
 							SetFSAir();
 						}
 					}else{
-						airState = 7;
+						airState = AIRSTATE_ALLEY_BS;
 						if(!isGoofy){
 						    SetBSAlley();
 						}else{
@@ -1415,7 +1415,7 @@ public class PlayerPhysic : MyBehaviour
 					Quaternion spinH1 = Quaternion.AngleAxis(spinVal*Time.deltaTime, up);
 					Quaternion spinH2 = Quaternion.AngleAxis(-spinVal*0.5f*Time.deltaTime, q*Vector3.forward);
 					q = spinH2*spinH1*q;
-				}else if(airState==9){
+				}else if(airState==AIRSTATE_RODEO_BS){
 					//drop method
 					if(!isGoofy){
 						Quaternion spinH1 = Quaternion.AngleAxis(-spinVal*0.8f*Time.deltaTime, Vector3.up) * Quaternion.AngleAxis(-spinVal*Time.deltaTime, up);
@@ -1426,7 +1426,7 @@ public class PlayerPhysic : MyBehaviour
 						Quaternion spinH2 = Quaternion.AngleAxis(spinVal*1.6f*Time.deltaTime, Vector3.right);
 						q = spinH2*spinH1*q;
 					}
-				}else if(airState==11){
+				}else if(airState==AIRSTATE_SUSHIROLL){
 					if(!isGoofy){
 						Quaternion spinH1 = Quaternion.AngleAxis(-spinVal*1.2f*Time.deltaTime, Vector3.up);
 						Quaternion spinH2 = Quaternion.AngleAxis(-spinVal*0.5f*Time.deltaTime, Vector3.forward);
@@ -1545,11 +1545,11 @@ public class PlayerPhysic : MyBehaviour
 				surferAnim.SetInteger("Grab",2);
 			}else if(v.y>0.13f){
 				if(surferTechnic==4){
-					airState = 9;
+					airState = AIRSTATE_RODEO_BS;
 					spinVal = 120.0f;
 					surferAnim.SetInteger("Grab",5);
 				}else{
-					airState = 11;
+					airState = AIRSTATE_SUSHIROLL;
 					spinVal = 120.0f;
 					surferAnim.SetInteger("Grab",6);
 				}
@@ -2466,7 +2466,7 @@ public class PlayerPhysic : MyBehaviour
 			}
 		}
 		
-		SoundManager.Instance.StopSE(2);
+		SoundManager.Instance.StopSE(SoundManager.SE_NO.WAVE_IN);
 		SoundManager.Instance.FadeOutBGM(0.8f);
 		
 		

@@ -134,7 +134,7 @@ public class Result : MonoBehaviour
 				if (LevelLoadFade.Fading)
 						return;
 
-				SoundManager.Instance.PlaySE (7);
+				SoundManager.Instance.PlaySE (SoundManager.SE_NO.DECIDE);
 
 					
 				if ((rankLabel.text == "9th" && PlayerPrefs.GetInt ("WorldChamp", 0) == 0) || Global.freeLeft + Global.paidLeft == 0) {

@@ -40,7 +40,7 @@ public class RoundScreen : MonoBehaviour
 				if (LevelLoadFade.Fading)
 						return;
 
-				SoundManager.Instance.PlaySE (7);
+				SoundManager.Instance.PlaySE (SoundManager.SE_NO.DECIDE);
 				LevelLoadFade.FadeAndLoadLevel ("MatchUps", 0.3f, 0.3f, Color.black);
 		}
 

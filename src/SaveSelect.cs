@@ -198,7 +198,7 @@ public class SaveSelect : MonoBehaviour
 				}
 				else {
 						HideX ();
-						SoundManager.Instance.PlaySE (8);
+						SoundManager.Instance.PlaySE (SoundManager.SE_NO.CANCEL);
 				}
 		}
 	
@@ -218,14 +218,14 @@ public class SaveSelect : MonoBehaviour
 				for (int i=0; i<4; i++) {
 						delButtons [i].SetActive (true);
 				}
-				SoundManager.Instance.PlaySE (7);
+				SoundManager.Instance.PlaySE (SoundManager.SE_NO.DECIDE);
 		}
 
 		public void OnBack()
 		{
 				if (LevelLoadFade.Fading)
 						return;
-				SoundManager.Instance.PlaySE (8);
+				SoundManager.Instance.PlaySE (SoundManager.SE_NO.CANCEL);
 				LevelLoadFade.FadeAndLoadLevel ("Title", 0.5f, 0.5f, Color.white);					
 		}
 }

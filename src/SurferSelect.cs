@@ -14,7 +14,7 @@ public class SurferSelect : MonoBehaviour {
 			return;
 		}
 		
-		SoundManager.Instance.PlaySE(7);
+		SoundManager.Instance.PlaySE(SoundManager.SE_NO.DECIDE);
 		if(Global.GameMode==0){
 			SurfersManager.Instance.InitTourPoints();
 			SurfersManager.Instance.InitSurfer(surferNo);
@@ -64,7 +64,7 @@ public class SurferSelect : MonoBehaviour {
 			PlayerPrefs.Save();
 		}
 
-		SoundManager.Instance.PlaySE(8);
+		SoundManager.Instance.PlaySE(SoundManager.SE_NO.CANCEL);
 
 		LevelLoadFade.FadeAndLoadLevel ("Title", 0.5f, 0.5f, Color.black);
 	}

@@ -144,7 +144,7 @@ public class Timer : MonoBehaviour {
 		yield return new WaitForSeconds(0.5f);
 		SoundManager.Instance.PlayBGM(Global.spotNo);
 		yield return new WaitForSeconds(1.5f);
-		SoundManager.Instance.PlaySE(2, 0.5f, true, 5, 1);
+		SoundManager.Instance.PlaySE(SoundManager.SE_NO.WAVE_IN, 0.5f, true, 5, 1);
 	}
 
 	private IEnumerator DelayStart() {

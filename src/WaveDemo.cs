@@ -7,9 +7,9 @@ public class WaveDemo : MonoBehaviour {
 	
 	// Use this for initialization
 	void Start () {
-		// Sound 3 starts looping at zero volume. Its level is then set by SetSEVol.
-		SoundManager.Instance.PlaySE(3, 0, true, 0, 0);
-		SoundManager.Instance.SetSEVol(3, 1, 2.0f);
+		// The swell sound starts looping at zero volume. Its level is then set by SetSEVol.
+		SoundManager.Instance.PlaySE(SoundManager.SE_NO.SWELL, 0, true, 0, 0);
+		SoundManager.Instance.SetSEVol(SoundManager.SE_NO.SWELL, 1, 2.0f);
 	}
 	
 	// Update is called once per frame
@@ -17,9 +17,9 @@ public class WaveDemo : MonoBehaviour {
 	
 		// seSet makes the sound switch happen once, on the first frame x passes 40.
 		if(gameObject.transform.position.x > 40 && seSet==false) {
-			SoundManager.Instance.PlaySE(2, 0, true, 0, 0);
-			SoundManager.Instance.SetSEVol(2, 1, 0.5f);
-			SoundManager.Instance.SetSEVol(3, 0, 0.5f);
+			SoundManager.Instance.PlaySE(SoundManager.SE_NO.WAVE_IN, 0, true, 0, 0);
+			SoundManager.Instance.SetSEVol(SoundManager.SE_NO.WAVE_IN, 1, 0.5f);
+			SoundManager.Instance.SetSEVol(SoundManager.SE_NO.SWELL, 0, 0.5f);
 			seSet = true;
 		}
 	}

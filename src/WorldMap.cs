@@ -44,6 +44,6 @@ public class WorldMap : MonoBehaviour {
 		LevelLoadFade.FadeAndLoadLevel("Round", 0.3f, 0.5f, Color.white);
 
 		//SE 決定ボタンクリック		参照:QuestMap onBooksStandの決定ボタンのSE
-		SoundManager.Instance.PlaySE (7, 1f, false);
+		SoundManager.Instance.PlaySE (SoundManager.SE_NO.DECIDE, 1f, false);
 	}
 }
