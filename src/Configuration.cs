@@ -10,7 +10,7 @@ public class Configuration : MonoBehaviour
 
 		if(Global.cheatUnlock){
 			// The low-detail toggle appears only when cheatUnlock is set.
-			GameObject.Find("LowLevel/Box").GetComponent<UIToggle>().startsActive = (Global.lowLevel == 0) ? false : true; 
+			GameObject.Find("LowLevel/Box").GetComponent<UIToggle>().startsActive = Global.lowLevel != 0; 
 		}else{
 			GameObject.Find("LowLevel").SetActive(false);
 		}

@@ -40,11 +40,11 @@ public class MatchUps : MonoBehaviour {
 
 		UILabel roundMatchup = GameObject.Find("RoundMatchUps").GetComponent<UILabel>();
 
-		roundMatchup.text = Global.roundName[(int)roundNo] + " MATCH-UPS";
+		roundMatchup.text = Global.roundName[roundNo] + " MATCH-UPS";
 
 		GameObject loc = GameObject.Find("infobg/Label");
 
-		loc.GetComponent<UILabel>().text = Global.tournaments[(int)Global.spotNo] + "  --  " + Global.areaInfo[(int)Global.spotNo];
+		loc.GetComponent<UILabel>().text = Global.tournaments[Global.spotNo] + "  --  " + Global.areaInfo[Global.spotNo];
 	}
 
 	void SetTween(GameObject go){
@@ -58,7 +58,7 @@ public class MatchUps : MonoBehaviour {
 
 		Global.firstCall = true;
  		
- 		LevelLoadFade.FadeAndLoadLevel(Global.scenes[(int)Global.spotNo], 0.5f, 0.5f, Color.white);
+ 		LevelLoadFade.FadeAndLoadLevel(Global.scenes[Global.spotNo], 0.5f, 0.5f, Color.white);
 
 		SoundManager.Instance.PlaySE(SoundManager.SE_NO.DECIDE,1,false,0.0f,0.0f);
 		SoundManager.Instance.FadeOutBGM(0.5f);

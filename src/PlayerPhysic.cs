@@ -229,7 +229,6 @@ public class PlayerPhysic : MyBehaviour
 		
 		totalPressBTime = 0f;
 
-		paddleSpeed = InputManager.NumOfReleasedA;
 		paddleSpeed = 0.0f;
 		locYTarget = -0.25f;
 		locY = locYTarget;
@@ -245,8 +244,6 @@ public class PlayerPhysic : MyBehaviour
 		pressingA=false;
 		criticalTime=0;
 		powerResponse=false;
-		
-		int difficulty=1;
 		
 		best3rip = new int[3];
 		
@@ -348,20 +345,19 @@ public class PlayerPhysic : MyBehaviour
 			SurfersManager.Instance.tex = Instantiate(surferTexture.GetComponent<Renderer>().material.mainTexture) as Texture2D;
 			Color g = new Color(0,1,0);
 			Color b = new Color(1,0,0);
-			Color w = new Color(1,1,1);
 			for(int y=0; y<SurfersManager.Instance.tex.height; y++){
 				for(int x=0; x<SurfersManager.Instance.tex.width; x++){
 					Color t = SurfersManager.Instance.tex.GetPixel(x,y);
 					if(t==g){
 						if(Global.spotNo==3){
-							SurfersManager.Instance.tex.SetPixel((int)x, (int)y, SurfersManager.Instance.GetWetColor(SurfersManager.Instance.playerData.wetColor));
+							SurfersManager.Instance.tex.SetPixel(x, y, SurfersManager.Instance.GetWetColor(SurfersManager.Instance.playerData.wetColor));
 						}else if(Global.spotNo==2){
-							SurfersManager.Instance.tex.SetPixel((int)x, (int)y, Color.black);
+							SurfersManager.Instance.tex.SetPixel(x, y, Color.black);
 						}else{
-							SurfersManager.Instance.tex.SetPixel((int)x, (int)y, SurfersManager.Instance.GetPantsColor(SurfersManager.Instance.playerData.pantsColor));
+							SurfersManager.Instance.tex.SetPixel(x, y, SurfersManager.Instance.GetPantsColor(SurfersManager.Instance.playerData.pantsColor));
 						}
 					}else if(t==b){
-						SurfersManager.Instance.tex.SetPixel((int)x, (int)y, bibs[(Global.roundNo & 1)]);
+						SurfersManager.Instance.tex.SetPixel(x, y, bibs[Global.roundNo & 1]);
 					}
 				}
 			}
@@ -555,9 +551,9 @@ public class PlayerPhysic : MyBehaviour
 		if(!brokenBoard && waveState>100 && waveState<=500 && surferPos.z<tubeLimitMax){
 			if(!Global.brokeLastTime){
 				if(waveState<300){
-					boardDamage.AddDamage(((float)(waveState-100) + ((waveHeightMax-3)*50.0f))*0.0001f);
+					boardDamage.AddDamage(((waveState-100) + ((waveHeightMax-3)*50.0f))*0.0001f);
 				}else{
-					boardDamage.AddDamage((float)(waveHeightMax*0.05f));
+					boardDamage.AddDamage(waveHeightMax*0.05f);
 				}
 				if(Global.boardDamage>=1.0f){
 					brokenBoard=true;
@@ -565,8 +561,7 @@ public class PlayerPhysic : MyBehaviour
 				Global.brokeLastTime=true;
 			}else{
 			    if(waveState>300){
-					float a = 0.1f;
-					boardDamage.AddDamage(a);
+					boardDamage.AddDamage(0.1f);
 				}
 				if(Global.boardDamage>=1.0f){
 					brokenBoard=true;
@@ -679,13 +674,6 @@ public class PlayerPhysic : MyBehaviour
 
 		// get material index under player
 		waveState = wp.GetWaveState(surferPos.x);
-		// judge white water
-		if(surferState!=STATE_PADDLE){
-			float waveHeightRatio=0.5f;
-			if( (waveState>200 && waveState<500) || waveState>700){
-				waveHeightRatio = 1.0f;
-			}
-		}
 		if(surferState == STATE_PADDLE){
 			tube = 3.0f;
 		}else{
@@ -751,9 +739,6 @@ public class PlayerPhysic : MyBehaviour
 			if(!isWhiteWater || ((q*Vector3.up).z<0 || pullout)){
 				AddWaveForce();
 			}
-			else
-			{
-			}
 			SurferPhysic();
 		}
 		
@@ -777,13 +762,11 @@ public class PlayerPhysic : MyBehaviour
 		if ( speed > 0.0f )
 		{
 			// 移動の刻みスピードを作る
-			int loopNum = -1;
 			while ( speed > 0.0f )
 			{
 				// 進行方向に線分を出して、コリジョンの計算をする
 				if ( Physics.Raycast( surferPos, v, out hit, speed * 1.2f ) )
 				{
-					loopNum = hit.triangleIndex;
 					Debug.DrawRay ( surferPos, v, Color.red,2.0f,false );
 					Vector3 normal = hit.normal.normalized;
 					normal = adjustSideSlip ( normal, Vector3.right,0f);
@@ -1056,7 +1039,7 @@ public class PlayerPhysic : MyBehaviour
 			float angle = Vector3.Angle(up, Vector3.up);
 			float angle2=Vector3.Dot(up,Vector3.forward);
 
-			if((angle2<-0.75f)){
+			if(angle2<-0.75f){
 				WipeOut();
 			}
 			
@@ -1227,9 +1210,7 @@ public class PlayerPhysic : MyBehaviour
 					v = v.normalized * (v.magnitude - 0.2f * Time.deltaTime);
 				}
 			} else if(angle < 5){
-				float x=surferPos.x;
-				float y=surferPos.y;
-				surferPos.Set(x,y,surferPos.z = surferPos.z-(surferPos.z*1.5f)*Time.deltaTime);
+				surferPos.z = surferPos.z-(surferPos.z*1.5f)*Time.deltaTime;
 				v = v.normalized*(v.magnitude-MAXIMUM_SPEED*Time.deltaTime);
 				
 				if(surferPos.y<0.1f){
@@ -1312,7 +1293,6 @@ public class PlayerPhysic : MyBehaviour
 				spinVal = 120.0f + Mathf.Abs(v.x)*100;
 				
 	//////////////////Give Spin Force///////////////////		
-				float yDot = Vector3.Dot(Vector3.right,up);
 				//spin left
 				if(v.x>0){
 					if(dot<0.9){
@@ -1667,8 +1647,6 @@ public class PlayerPhysic : MyBehaviour
 		}
 		
 		pitchTarget = -5.0f;
-		float angle = Vector3.Angle(q * Vector3.up, Vector3.up);
-		int rollStep = 0;
 		if(surfer.transform.eulerAngles.y < 3 || surfer.transform.eulerAngles.y > 357)
 		{
 			if(waveDirectionLeft){
@@ -1747,8 +1725,7 @@ public class PlayerPhysic : MyBehaviour
 		Vector3 front = q * Vector3.forward;
 		Vector3 front2 = new Vector3(front.x,front.y,0);
 		front2.Normalize();
-		float d = Vector3.Dot(Vector3.up,front2);
-		return d;
+		return Vector3.Dot(Vector3.up,front2);
 	}
 	
 	void CheckCutback(){
@@ -2351,9 +2328,7 @@ public class PlayerPhysic : MyBehaviour
 		float dist = speed.magnitude;
 		if(stallState != STALLSTATE_NONE)
 		{
-			if(stallState==STALLSTATE_RELEASE){
-				
-			}else{
+			if(stallState!=STALLSTATE_RELEASE){
 				surferPos += speed*0.7f;
 			}
 			return;
@@ -2399,16 +2374,14 @@ public class PlayerPhysic : MyBehaviour
 	public Vector3 MakeSlide ( Vector3 spd, Vector3 nor )
 	{
 		float scl = -( nor.x * spd.x + nor.y * spd.y + nor.z * spd.z ) / ( nor.x * nor.x + nor.y * nor.y + nor.z * nor.z );
-		Vector3 refvec = spd + scl * nor;
-		return refvec;
+		return spd + scl * nor;
 	}
 
 	Vector3 makeReflect(Vector3 spd, Vector3 nor,float ce)
 	{
 		float dotValue = Vector3.Dot(spd,nor);
-		Vector3 refvec = spd - (nor*dotValue*(1.0f+ce));
-		
-		return refvec;
+		return spd - (nor*dotValue*(1.0f+ce));
+
 	}
 
 	void WaveEnd()

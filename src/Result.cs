@@ -72,7 +72,7 @@ public class Result : MonoBehaviour
 						boardWin = "2 surfboards";
 						Global.freeLeft+=2;
 				}
-				rankLabel.text = rank.ToString ();
+				rankLabel.text = rank;
 				
 				pointsLabel = GameObject.Find ("Points").GetComponent<UILabel> ();
 				int point = SurfersManager.roundPoint [Global.roundNo];

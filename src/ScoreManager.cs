@@ -248,8 +248,8 @@ public class ScoreManager : MonoBehaviour
 
 		private void SwapScoreBoard (float duration = 1.0f)
 		{
-				TweenPosition tp1 = TweenPosition.Begin (playerScoreBoard, duration, opponentScoreBoard.transform.localPosition);
-				TweenPosition tp2 = TweenPosition.Begin (opponentScoreBoard, duration, playerScoreBoard.transform.localPosition);
+				TweenPosition.Begin (playerScoreBoard, duration, opponentScoreBoard.transform.localPosition);
+				TweenPosition.Begin (opponentScoreBoard, duration, playerScoreBoard.transform.localPosition);
 		}
 
 		public void UpdateScoreBoard ()
@@ -305,7 +305,7 @@ public class ScoreManager : MonoBehaviour
 		{
 				Debug.Log ("HideDiffBG diffHide="+diffHide);
 				if (!diffHide) {
-						TweenPosition tp = TweenPosition.Begin (playerDiffBG, duration, new Vector3 (diffBGPosX - diffBGWidth, playerDiffBG.transform.localPosition.y, playerDiffBG.transform.localPosition.z));
+						TweenPosition.Begin (playerDiffBG, duration, new Vector3 (diffBGPosX - diffBGWidth, playerDiffBG.transform.localPosition.y, playerDiffBG.transform.localPosition.z));
 						TweenPosition tp2 = TweenPosition.Begin (opponentDiffBG, duration, new Vector3 (diffBGPosX - diffBGWidth, opponentDiffBG.transform.localPosition.y, opponentDiffBG.transform.localPosition.z));
 						EventDelegate.Set (tp2.onFinished, UpdateScoreBoard);
 				} else {

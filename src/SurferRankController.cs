@@ -26,7 +26,7 @@ public class SurferRankController : MonoBehaviour {
 		for(int i=0;i<rankArray.Length;i++){
 			rankArray[i]=GameObject.Find("SurferRank"+(i+1).ToString()).GetComponent<RankData>();
 			Surfers s=SurfersManager.Instance.data[i];
-			rankArray[i].SetRankData(s.country,s.name,s.points,(s.index==SurfersManager.Instance.playerIndex)?true:false);
+			rankArray[i].SetRankData(s.country,s.name,s.points,s.index==SurfersManager.Instance.playerIndex);
 			if(s.index==SurfersManager.Instance.playerIndex){
 				SurfersManager.Instance.playData.lastRank=i+1;
 			}

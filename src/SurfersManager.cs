@@ -351,8 +351,8 @@ public class SurfersManager : MonoBehaviour
 	{
 		var path = storagePath + filename;
 		var str = File.ReadAllText(path, System.Text.Encoding.UTF8);
-		var obj = JsonMapper.ToObject<T>(str);
-		return obj;
+		return JsonMapper.ToObject<T>(str);
+
 	}
 	
 	string storagePath;

@@ -136,7 +136,7 @@ public class Timer : MonoBehaviour {
 		secText = "00"+((int)sec).ToString();
 		minText = "00"+min.ToString();
 		if(labelTimeLeft == null)
-			labelTimeLeft = GameObject.Find("TimeLeft").GetComponent<UILabel>() as UILabel;
+			labelTimeLeft = GameObject.Find("TimeLeft").GetComponent<UILabel>();
 		labelTimeLeft.text = minText.Substring(minText.Length-2)+":"+secText.Substring(secText.Length-2);
 	}
 

@@ -135,8 +135,6 @@ public class WaveJbay : WavePoint {
 			Debug.LogError("offset too short");
 		
 		int end = i + peakOffset;
-		float k = 1f / (float)peakHalfWidth;
-		float m = -1f;
 
 		while(i < end + peakHalfWidth) {
 			if(i > end) {

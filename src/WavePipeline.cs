@@ -154,10 +154,6 @@ public class WavePipeline : WavePoint {
 		
 		
 		var pos = i+peakOffset;
-		
-		float delayAdd = (1.0f/peakHalfWidth);
-		
-		float gauge = -1.0f;
 
 		while(i<pos+peakHalfWidth){
 		if(i>pos){

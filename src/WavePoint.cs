@@ -164,8 +164,6 @@ public class WavePoint : MyBehaviour {
 		var dist = wave.renderer.bounds.size;
 		scaleX = wave.transform.localScale.x;
 		waveHalfWidth = dist.x*0.5f;
-		var coSx = waveHalfWidth;
-		var temp = wave.transform.position.x;
 		
 		//波を作る
 		int i=1;
@@ -293,9 +291,7 @@ public class WavePoint : MyBehaviour {
 					
 					
 					//スピードをこの波節の今のindexに当てはまる数値に更新する
-					var idx = f[i].mode*5+f[i].index;
-					
-					f[i].speed = waveSpeed[idx];
+					f[i].speed = waveSpeed[f[i].mode*5+f[i].index];
 					if(f[i].mode==1 && f[i].index==0){
 						f[i].totalValue += 500;
 					}

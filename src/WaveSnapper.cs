@@ -107,10 +107,6 @@ public class WaveSnapper : WavePoint {
 		
 		var pos = i+peakOffset;
 		
-		float delayAdd = (1.0f/peakHalfWidth);
-		
-		float gauge = -1.0f;
-		
 		
 		
 		while(i<pos+peakHalfWidth){

@@ -106,10 +106,6 @@ public class WaveTeahupoo : WavePoint {
 		
 		var pos = i+peakOffset;
 		
-		float delayAdd = (1.0f/peakHalfWidth);
-		
-		float gauge = -1.0f;
-		
 		
 		
 		while(i<pos+peakHalfWidth){

@@ -124,9 +124,6 @@ public class WaveTrestles : WavePoint {
 		}
 		int endWaveBlockNum = i + peakOffset;
 		
-		float step = 1.0f / peakHalfWidth;
-		float d = -1;
-		
 		// Delay rises by 1 before the peak section, falls by 0.75 through it, then rises by 0.75
 		// after the peak joint.
 		while (i < endWaveBlockNum + peakHalfWidth) {
