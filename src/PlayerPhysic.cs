@@ -49,7 +49,7 @@ public class PlayerPhysic : MyBehaviour
 	Vector3 rearRightPos = new Vector3 (-0.25f, 0.0f, -0.5f );
 	Quaternion q = new Quaternion( 0, 0, 0, 1);
 	
-	Vector3 g = new Vector3 ( 0.0f, -9.8f, 0.0f );
+	Vector3 gravity = new Vector3 ( 0.0f, -9.8f, 0.0f );
 	public Vector3 waveVelocity = new Vector3 ( 0.0f,1.0f,-10.0f );
 	public Vector3 lipVelocity = new Vector3 ( 0.0f, 0.0f, 0.5f );
 	
@@ -343,12 +343,12 @@ public class PlayerPhysic : MyBehaviour
 		GameObject surferTexture = GameObject.FindGameObjectWithTag("Surfer");
 		if(SurfersManager.Instance.tex==null){
 			SurfersManager.Instance.tex = Instantiate(surferTexture.GetComponent<Renderer>().material.mainTexture) as Texture2D;
-			Color g = new Color(0,1,0);
-			Color b = new Color(1,0,0);
+			Color pantsKey = new Color(0,1,0);
+			Color bibKey = new Color(1,0,0);
 			for(int y=0; y<SurfersManager.Instance.tex.height; y++){
 				for(int x=0; x<SurfersManager.Instance.tex.width; x++){
-					Color t = SurfersManager.Instance.tex.GetPixel(x,y);
-					if(t==g){
+					Color pixel = SurfersManager.Instance.tex.GetPixel(x,y);
+					if(pixel==pantsKey){
 						if(Global.spotNo==3){
 							SurfersManager.Instance.tex.SetPixel(x, y, SurfersManager.Instance.GetWetColor(SurfersManager.Instance.playerData.wetColor));
 						}else if(Global.spotNo==2){
@@ -356,7 +356,7 @@ public class PlayerPhysic : MyBehaviour
 						}else{
 							SurfersManager.Instance.tex.SetPixel(x, y, SurfersManager.Instance.GetPantsColor(SurfersManager.Instance.playerData.pantsColor));
 						}
-					}else if(t==b){
+					}else if(pixel==bibKey){
 						SurfersManager.Instance.tex.SetPixel(x, y, bibs[Global.roundNo & 1]);
 					}
 				}
@@ -466,15 +466,15 @@ public class PlayerPhysic : MyBehaviour
 				myScore=1000;
 			}
 			
-			int h = RESULT_EXCELLENT;
+			int heatResult = RESULT_EXCELLENT;
 			if(myScore<200){
-				h = RESULT_POOR;
+				heatResult = RESULT_POOR;
 			}else if(myScore<400){
-				h = RESULT_FAIR;
+				heatResult = RESULT_FAIR;
 			}else if(myScore<600){
-				h = RESULT_AVERAGE;
+				heatResult = RESULT_AVERAGE;
 			}else if(myScore<800){
-				h = RESULT_GOOD;
+				heatResult = RESULT_GOOD;
 			}
 			if(Global.GameMode==0 && Global.practice==0){
 				if(Timer.Instance.timeLeft<=40){
@@ -492,7 +492,7 @@ public class PlayerPhysic : MyBehaviour
 						
 			GameObject.Find("BigScore").SendMessage("ShowBigScore",myScore);
 			if(Global.GameMode==0 && myScore>=600 && Global.practice==0){
-				GameObject.Find("HeatResult").SendMessage("SetHeatResult",h);
+				GameObject.Find("HeatResult").SendMessage("SetHeatResult",heatResult);
 			}
 			if(Global.practice>0){
 				Global.practice--;
@@ -528,7 +528,7 @@ public class PlayerPhysic : MyBehaviour
 		v = new Vector3( v.x*0.1f , 0.0f , (v.z<-0.05f?v.z:-0.05f) );
 	}
 
-	void WipeOut(bool brokenBoard=false)
+	void WipeOut(bool boardBroken=false)
 	{
 		if(wipeout || pullout){
 			return;
@@ -548,7 +548,7 @@ public class PlayerPhysic : MyBehaviour
 			isWhiteWater=true;
 		}
 		
-		if(!brokenBoard && waveState>100 && waveState<=500 && surferPos.z<tubeLimitMax){
+		if(!boardBroken && waveState>100 && waveState<=500 && surferPos.z<tubeLimitMax){
 			if(!Global.brokeLastTime){
 				if(waveState<300){
 					boardDamage.AddDamage(((waveState-100) + ((waveHeightMax-3)*50.0f))*0.0001f);
@@ -556,7 +556,7 @@ public class PlayerPhysic : MyBehaviour
 					boardDamage.AddDamage(waveHeightMax*0.05f);
 				}
 				if(Global.boardDamage>=1.0f){
-					brokenBoard=true;
+					boardBroken=true;
 				}
 				Global.brokeLastTime=true;
 			}else{
@@ -564,7 +564,7 @@ public class PlayerPhysic : MyBehaviour
 					boardDamage.AddDamage(0.1f);
 				}
 				if(Global.boardDamage>=1.0f){
-					brokenBoard=true;
+					boardBroken=true;
 				}
 				Global.brokeLastTime=false;
 			}
@@ -593,7 +593,7 @@ public class PlayerPhysic : MyBehaviour
 			StartCoroutine("WaitForWipeOut");
 		}
 
-	    if(brokenBoard){
+	    if(boardBroken){
 			boardDamage.ResetDamage();
         	BreakBoard();
    		}
@@ -756,7 +756,7 @@ public class PlayerPhysic : MyBehaviour
 
 	void PaddlePhysic()
 	{
-		v += g * Time.deltaTime*Time.deltaTime*0.3f;
+		v += gravity * Time.deltaTime*Time.deltaTime*0.3f;
 		float speed = v.magnitude;
 		RaycastHit hit;
 		if ( speed > 0.0f )
@@ -795,8 +795,8 @@ public class PlayerPhysic : MyBehaviour
 
 		
 		// 波の当たっているポリゴンの判定
-		Vector3 front_leftSurferHit = (q * frontLeftPos);
-		Vector3 front_rightSurferHit = (q * frontRightPos);
+		Vector3 frontLeftOffset = (q * frontLeftPos);
+		Vector3 frontRightOffset = (q * frontRightPos);
 		Vector3 up = (q * Vector3.up);
 		float angle = Vector3.Angle(up, Vector3.up);
 		
@@ -841,12 +841,12 @@ public class PlayerPhysic : MyBehaviour
 		
 		Vector3 surferLeftHit = new Vector3(0.0f, 0.0f, 0.0f);
 		Vector3 surferRightHit = new Vector3(0.0f, 0.0f, 0.0f);
-		if(Physics.Raycast(surferPos + front_leftSurferHit, -up, out hit, 3.0f))
+		if(Physics.Raycast(surferPos + frontLeftOffset, -up, out hit, 3.0f))
 		{
 			surferLeftHit = hit.point;
 			polygonNormal1 = hit.normal;
 		}
-		if(Physics.Raycast(surferPos + front_rightSurferHit, -up, out hit, 3.0f))
+		if(Physics.Raycast(surferPos + frontRightOffset, -up, out hit, 3.0f))
 		{
 			surferRightHit = hit.point;
 			polygonNormal2 = hit.normal;
@@ -936,9 +936,9 @@ public class PlayerPhysic : MyBehaviour
 			}
 		}
 		if(surferState!=STATE_PADDLE){
-			v += g * Time.deltaTime * Time.deltaTime;
+			v += gravity * Time.deltaTime * Time.deltaTime;
 		}else{
-			v += g * Time.deltaTime*Time.deltaTime*0.3f;
+			v += gravity * Time.deltaTime*Time.deltaTime*0.3f;
 		}
 
 		float speed = v.magnitude;
@@ -949,13 +949,13 @@ public class PlayerPhysic : MyBehaviour
 		if ( speed > 0.0f )
 		{
 			// 移動の刻みスピードを作る
-			int loopNum = -1;
+			int hitTriangle = -1;
 			while ( speed > 0.0f )
 			{
 				// 進行方向に線分を出して、コリジョンの計算をする
 				if ( Physics.Raycast( surferPos, v, out hit, speed ) )
 				{
-					loopNum = hit.triangleIndex;
+					hitTriangle = hit.triangleIndex;
 
 					Vector3 normal = hit.normal.normalized;
 
@@ -979,14 +979,14 @@ public class PlayerPhysic : MyBehaviour
 						}
 						surferPos = hit.point + hit.normal.normalized * 0.05f;
 						landing = true;
-						loopNum = hit.triangleIndex;
+						hitTriangle = hit.triangleIndex;
 					}
 					speed = 0.0f;
 				}
 			}
 			
-			if(loopNum>=0){
-				if(checkMaterialIndex(loopNum)==2){
+			if(hitTriangle>=0){
+				if(checkMaterialIndex(hitTriangle)==2){
 					isWhiteWater = true;
 					if(Mathf.Abs(v.x)>0.02f){
 						whiteWaterTime+=Time.deltaTime;
@@ -1033,13 +1033,13 @@ public class PlayerPhysic : MyBehaviour
 
 		if ( landing )
 		{
-			Vector3 front_leftSurferHit = (q * frontLeftPos);
-			Vector3 front_rightSurferHit = (q * frontRightPos);
+			Vector3 frontLeftOffset = (q * frontLeftPos);
+			Vector3 frontRightOffset = (q * frontRightPos);
 			Vector3 up = (q * Vector3.up);
 			float angle = Vector3.Angle(up, Vector3.up);
-			float angle2=Vector3.Dot(up,Vector3.forward);
+			float upDot=Vector3.Dot(up,Vector3.forward);
 
-			if(angle2<-0.75f){
+			if(upDot<-0.75f){
 				WipeOut();
 			}
 			
@@ -1127,14 +1127,14 @@ public class PlayerPhysic : MyBehaviour
 			Vector3 polygonNormal2 = new Vector3(0.0f, 0.0f, 0.0f);	// 波とサーファーが接する面の法線
 
 			// 主にサーファーの左奥の高さを調べる
-			if(tame==0 && Physics.Raycast(surferPos+front_leftSurferHit , -up, out hit, 3.0f))
+			if(tame==0 && Physics.Raycast(surferPos+frontLeftOffset , -up, out hit, 3.0f))
 			{
 				front_left = hit.point;
 				polygonNormal1 = hit.normal;
 			}
 
 			// 主にサーファーの右奥の高さを調べる
-			if(tame==0 && Physics.Raycast(surferPos + front_rightSurferHit, -up, out hit, 3.0f))
+			if(tame==0 && Physics.Raycast(surferPos + frontRightOffset, -up, out hit, 3.0f))
 			{
 				front_right = hit.point;
 				polygonNormal2 = hit.normal;
@@ -1220,9 +1220,9 @@ public class PlayerPhysic : MyBehaviour
 			}
 			
 			//wipeout on these states
-			angle2=Vector3.Dot(up,Vector3.up);
+			upDot=Vector3.Dot(up,Vector3.up);
 			if(v.y>0){
-				if(angle2<-(0.75+v.magnitude)){
+				if(upDot<-(0.75+v.magnitude)){
 					WipeOut();
 				}
 			}
@@ -1421,11 +1421,11 @@ public class PlayerPhysic : MyBehaviour
 				//align
 				Vector3 axis = Vector3.Cross(Vector3.up,up);
 				//angle
-				float lnAngle = Vector3.Angle(up,Vector3.up);
-				if(lnAngle>5f){
+				float tiltAngle = Vector3.Angle(up,Vector3.up);
+				if(tiltAngle>5f){
 					//drag(回転を止める)
-					Quaternion spinH7 = Quaternion.AngleAxis(45*Time.deltaTime, -axis);
-					q = spinH7*q;
+					Quaternion dragq = Quaternion.AngleAxis(45*Time.deltaTime, -axis);
+					q = dragq*q;
 				}
 				
 			}
@@ -1634,13 +1634,13 @@ public class PlayerPhysic : MyBehaviour
 	
 	void KeepStall(Vector3 up)
 	{
-		//SomeoneCheck
-		bool some = false;
+		//steering out of the stall
+		bool steeringOut = false;
 		if((surfer.transform.eulerAngles.y < 180f)&& InputManager.DirH < 0){
-			some = true;
+			steeringOut = true;
 			surferAnim.SetBool("Stall",false);
 		}else if(surfer.transform.eulerAngles.y > 180f&& InputManager.DirH > 0){
-			some = true;
+			steeringOut = true;
 			surferAnim.SetBool("Stall",false);
 		}else{
 			surferAnim.SetBool("Stall",true);
@@ -1656,7 +1656,7 @@ public class PlayerPhysic : MyBehaviour
 				Quaternion turnq = Quaternion.AngleAxis(turnRadius*Time.deltaTime, up);
 				q = turnq * q;
 			}
-		}else if(some){
+		}else if(steeringOut){
 			if(surfer.transform.eulerAngles.y < 180f && surfer.transform.eulerAngles.y > 70f){
 				Quaternion turnq = Quaternion.AngleAxis(-turnRadius*Time.deltaTime, up);
 				q = turnq * q;
@@ -1845,7 +1845,7 @@ public class PlayerPhysic : MyBehaviour
 
 	void TurnControll (float upDiff)
 	{
-		float HW = InputManager.DirH;
+		float dirH = InputManager.DirH;
 		Vector3 up = (q * Vector3.up);
 		Vector3 forward = (q * Vector3.forward);
 		if(Vector3.Dot(forward, v.normalized)<0 && tame==0){
@@ -1911,8 +1911,8 @@ public class PlayerPhysic : MyBehaviour
 			if(v.x>0 && !waveDirectionLeft || v.x<0 && waveDirectionLeft){
 				if(waveState>70-(surferPower-3)*10 && waveState<200 || (waveState>=600 && waveState<750)){
 					if(slash==0 && !pressingA && (v.sqrMagnitude>0.035f || isWhiteWater) && dot<0.8f){
-						int ta = surferAnim.GetInteger("TurnAction");
-						if(surfer.transform.eulerAngles.y>80 && surfer.transform.eulerAngles.y<120 && ta==2){
+						int turnAction = surferAnim.GetInteger("TurnAction");
+						if(surfer.transform.eulerAngles.y>80 && surfer.transform.eulerAngles.y<120 && turnAction==2){
 							locZTarget=-0.3f;
 							if(!SurfersManager.Instance.playerData.isGoofy && v.sqrMagnitude>0.05f){
 								slash=0.6f;
@@ -1926,7 +1926,7 @@ public class PlayerPhysic : MyBehaviour
 								v = adjustSideSlip(v, Vector3.up,0.2f + (surferPower-3)*MAXIMUM_SPEED);
 							}
 							SoundManager.Instance.PlaySE(4,1,false,0,0);
-						}else if(surfer.transform.eulerAngles.y>240 && surfer.transform.eulerAngles.y<280 && ta==1){
+						}else if(surfer.transform.eulerAngles.y>240 && surfer.transform.eulerAngles.y<280 && turnAction==1){
 							locZTarget=-0.3f;
 							if(SurfersManager.Instance.playerData.isGoofy && v.sqrMagnitude>0.05f){
 								slash=0.6f;
@@ -2010,10 +2010,10 @@ public class PlayerPhysic : MyBehaviour
 		{
 			
 			float forwardYDiff = Vector3.Angle(Vector3.up, q * Vector3.forward);
-			//HW (-1 to 1)
-			if(HW > 0)
+			//dirH (-1 to 1)
+			if(dirH > 0)
 			{	
-				if(HW == 1){
+				if(dirH == 1){
 				//180Turn fixed
 					Quaternion turnq = Quaternion.AngleAxis(turnRadius*Time.deltaTime, up);
 					q = turnq * q;
@@ -2040,9 +2040,9 @@ public class PlayerPhysic : MyBehaviour
 					
 				}
 			}
-			else if(HW < 0)
+			else if(dirH < 0)
 			{
-				if(HW == -1){
+				if(dirH == -1){
 				//180Turn fixed
 					Quaternion turnq = Quaternion.AngleAxis(-turnRadius*Time.deltaTime, up);
 					q = turnq * q;
