@@ -63,9 +63,9 @@ public class BoardDamage : MonoBehaviour {
 	private string GetStockString(){
 		Global.boardLeft = Global.freeLeft + Global.paidLeft;
 		// Pads to two digits: 7 gives "07". Counts over 99 show only the last two digits.
-		string income = "0" + Global.boardLeft.ToString();
-		income = income.Substring(income.Length - 2);
-		return income;
+		string stock = "0" + Global.boardLeft.ToString();
+		stock = stock.Substring(stock.Length - 2);
+		return stock;
 	}
 	
 	public void ResetDamage(){

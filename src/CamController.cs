@@ -13,7 +13,7 @@ public class CamController : MonoBehaviour {
 		private Vector3 lastPos;
 	private WavePoint wp;
 	public float limZ;
-	private bool dir;
+	private bool directionLeft;
 	public bool frontBarrel;
 	private GameObject camTarget;
 	
@@ -33,7 +33,7 @@ public class CamController : MonoBehaviour {
 		
 			playerPhysic = surfer.GetComponent<PlayerPhysic>();
 			GameObject waveMan = GameObject.Find ("WavePoint");
-			dir = waveMan.GetComponent<WavePoint>().directionLeft;
+			directionLeft = waveMan.GetComponent<WavePoint>().directionLeft;
 		wp = waveMan.GetComponent<WavePoint>();
 		frontBarrel = false;
 		
@@ -54,13 +54,13 @@ public class CamController : MonoBehaviour {
 				// units/s. Elsewhere it drifts the other way at 7 units/s. The wave direction
 				// flips both.
 				if( (posX > waveLastPartLimitX) || (posX < 30) ){
-					if(dir){
+					if(directionLeft){
 						camOfsX -= 5 * Time.deltaTime;
 					}else{
 						camOfsX += 5 * Time.deltaTime;
 					}
 				}else{
-					if(dir){
+					if(directionLeft){
 						camOfsX += 7 * Time.deltaTime;
 					}else{
 						camOfsX -= 7 * Time.deltaTime;
@@ -97,14 +97,14 @@ public class CamController : MonoBehaviour {
 					lastPos = surfer.transform.position;
 					transform.LookAt(surfer.transform.position);
 				}else{
-						float dirX = playerPhysic.v.x;
+						float velocityX = playerPhysic.v.x;
 						if(playerPhysic.slash > 0){
-							if( dir ) {
+							if( directionLeft ) {
 								camOfsX += 5 * Time.deltaTime;
 							}else{
 								camOfsX -= 5 * Time.deltaTime;
 							}
-						}else if(dirX < -0.01f)
+						}else if(velocityX < -0.01f)
 						{
 							// The offset moves toward ±limX following horizontal velocity, and
 							// back to 0 when |v.x| is at most 0.01. Each clamp stops overshoot
@@ -115,7 +115,7 @@ public class CamController : MonoBehaviour {
 									camOfsX = -limX;
 								}
 							}
-						}else if(dirX > 0.01f)
+						}else if(velocityX > 0.01f)
 						{
 							if(camOfsX < limX){
 								camOfsX += camSpeed * Time.deltaTime;

@@ -6,8 +6,8 @@ public class SurferController : MonoBehaviour {
 
 	private Vector3 from;
 	private Vector3 dir;
-	private Vector3 n;
-	private Vector3 g=new Vector3(0.0f,-9.8f,0.0f);
+	private Vector3 normal;
+	private Vector3 gravity=new Vector3(0.0f,-9.8f,0.0f);
 	private Vector3 waveVelocity=new Vector3(0f,0f,-100f);
 
 	// Use this for initialization
@@ -22,10 +22,10 @@ public class SurferController : MonoBehaviour {
 
 	void FixedUpdate ()
 	{
-		rigidbody.velocity+=g*Time.deltaTime;
+		rigidbody.velocity+=gravity*Time.deltaTime;
 		rigidbody.AddForce(waveVelocity*Time.deltaTime,ForceMode.Force);
 		Debug.Log("velocity="+rigidbody.velocity);
-		n=Vector3.up;
+		normal=Vector3.up;
 
 		if(landing==true){
 			forceDir=rigidbody.rotation*forceDir;
@@ -33,30 +33,30 @@ public class SurferController : MonoBehaviour {
 			from=-dir+rigidbody.position;
 			RaycastHit hit;
 			if (Physics.Raycast(from,dir,out hit, 1.5f)) {
-				n=hit.normal;
+				normal=hit.normal;
 			}
 
-			rigidbody.AddForce(n*10f,ForceMode.Force);
+			rigidbody.AddForce(normal*10f,ForceMode.Force);
 		}
 
 
 		float input=Input.GetAxis("Horizontal");
 		float speed=100.0f;
-		float at=rigidbody.velocity.magnitude;
-		if(at<speed){
-			at=speed;
+		float currentSpeed=rigidbody.velocity.magnitude;
+		if(currentSpeed<speed){
+			currentSpeed=speed;
 		}
 
 		if(input>0){
 			Debug.Log("input="+input);
-			float angle=(at/speed*180f)/Mathf.PI;
-			Quaternion q=Quaternion.AngleAxis(angle,n);
+			float angle=(currentSpeed/speed*180f)/Mathf.PI;
+			Quaternion q=Quaternion.AngleAxis(angle,normal);
 			rigidbody.velocity=q*rigidbody.velocity; 
 			rigidbody.rotation=q*rigidbody.rotation; 
 		} else if(input<0){
 			Debug.Log("input="+input);
-			float angle=(at/-speed*180f)/Mathf.PI;
-			Quaternion q=Quaternion.AngleAxis(angle,n);
+			float angle=(currentSpeed/-speed*180f)/Mathf.PI;
+			Quaternion q=Quaternion.AngleAxis(angle,normal);
 			rigidbody.velocity=q*rigidbody.velocity; 
 			rigidbody.rotation=q*rigidbody.rotation; 
 		}

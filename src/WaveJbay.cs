@@ -127,35 +127,35 @@ public class WaveJbay : WavePoint {
 
 	/// <summary>
 	/// Writes peakOffset+peakHalfWidth joints. The delay rises by 1, then falls by 0.75 down to the
-	/// peak at end, then rises by 0.75. The last joint takes endMode.
+	/// peak at pos, then rises by 0.75. The last joint takes endMode.
 	/// </summary>
 	void SetMiddlePeak(int peakOffset, int peakHalfWidth, int baseMode, int endMode) {
 		// Only logs and carries on building.
 		if(peakOffset < peakHalfWidth)
 			Debug.LogError("offset too short");
 		
-		int end = i + peakOffset;
+		int pos = i + peakOffset;
 
-		while(i < end + peakHalfWidth) {
-			if(i > end) {
+		while(i < pos + peakHalfWidth) {
+			if(i > pos) {
 				delay += 0.75f;
-			} else if(i >= end - peakHalfWidth && i <= end) {
+			} else if(i >= pos - peakHalfWidth && i <= pos) {
 				delay -= 0.75f;
-			} else if(i < end - peakHalfWidth) {
+			} else if(i < pos - peakHalfWidth) {
 				delay++;
 			}
 			
 			waveJointArray[i] = new WaveJoint();
 			waveJointArray[i].delay = delay; 
 			waveJointArray[i].move = true;
-			if(i == end+peakHalfWidth-1) {
+			if(i == pos+peakHalfWidth-1) {
 				waveJointArray[i].mode = endMode;
 				lastMode = endMode;
 			} else {
 				waveJointArray[i].mode = baseMode;
 			}
 			waveJointArray[i].speed = waveSpeed[waveJointArray[i].mode*5+waveJointArray[i].index];
-			if(i == end)
+			if(i == pos)
 				waveJointArray[i].peak = true;
 			waveJointArray[i].breakWait = 1;
 			++i;

@@ -161,9 +161,9 @@ public class WavePoint : MyBehaviour {
 		waveMoveList.Add(wave.GetComponent<WaveMove>());
 		
 		//波のスケールとかバウンディングボックスとかを取ってくるよ
-		var dist = wave.renderer.bounds.size;
+		var waveSize = wave.renderer.bounds.size;
 		scaleX = wave.transform.localScale.x;
-		waveHalfWidth = dist.x*0.5f;
+		waveHalfWidth = waveSize.x*0.5f;
 		
 		//波を作る
 		int i=1;
@@ -172,15 +172,15 @@ public class WavePoint : MyBehaviour {
 			//ミラーリングじゃなかったらそのまま
 			if(!Global.mirror){
 				if(directionLeft){
-					child = Instantiate(wave ,wave.transform.position-new Vector3(i*dist.x,0,0),wave.transform.rotation) as GameObject;
+					child = Instantiate(wave ,wave.transform.position-new Vector3(i*waveSize.x,0,0),wave.transform.rotation) as GameObject;
 				}else{
-					child = Instantiate(wave ,wave.transform.position+new Vector3(i*dist.x,0,0),wave.transform.rotation) as GameObject;
+					child = Instantiate(wave ,wave.transform.position+new Vector3(i*waveSize.x,0,0),wave.transform.rotation) as GameObject;
 				}
 			}else{
 				if(directionLeft){
-					child = Instantiate(wave ,wave.transform.position+new Vector3(i*dist.x,0,0),wave.transform.rotation) as GameObject;
+					child = Instantiate(wave ,wave.transform.position+new Vector3(i*waveSize.x,0,0),wave.transform.rotation) as GameObject;
 				}else{
-					child = Instantiate(wave ,wave.transform.position-new Vector3(i*dist.x,0,0),wave.transform.rotation) as GameObject;
+					child = Instantiate(wave ,wave.transform.position-new Vector3(i*waveSize.x,0,0),wave.transform.rotation) as GameObject;
 				}
 			}
 			WaveMove wmove = child.GetComponent<WaveMove>();
@@ -211,41 +211,41 @@ public class WavePoint : MyBehaviour {
 		counter++;
 		if((counter&1)==0)return;
 
-		var f = waveJointArray;
+		var joints = waveJointArray;
 		
 		i=0;
-		while ( i < f.Length ) {	
+		while ( i < joints.Length ) {	
 
-			if ( f[i].delay == -1 || !f[i].move) {
+			if ( joints[i].delay == -1 || !joints[i].move) {
 				i++;continue;
 			}
 			
 			//　遅延あり？
-			if ( f[i].delay > 0 ) {
-				f[i].delay -= Time.deltaTime;
+			if ( joints[i].delay > 0 ) {
+				joints[i].delay -= Time.deltaTime;
 				i++;continue;
 			}
 			
 
-			if ( f[i].move && f[i].index < waveKinds.GetLength(1)) {
+			if ( joints[i].move && joints[i].index < waveKinds.GetLength(1)) {
 				
 				//波節のkindsを取得
-				var index = waveKinds[f[i].mode,f[i].index];
+				var index = waveKinds[joints[i].mode,joints[i].index];
 				
 				//波の速度を取得
 				float delta;
 				if(i<5){
 					delta = (70-i*5) * Time.deltaTime*2;
 				}else{
-					delta = f[i].speed * Time.deltaTime*2;
+					delta = joints[i].speed * Time.deltaTime*2;
 				}
 				
-				f[i].totalValue += delta;
+				joints[i].totalValue += delta;
 				
 				//前回の値に加算
-				var v = f[i].value + delta;
+				var v = joints[i].value + delta;
 
-				f[i].value = v;
+				joints[i].value = v;
 
 
 				//上限100
@@ -274,64 +274,64 @@ public class WavePoint : MyBehaviour {
 					
 					
 					//ピーク時の挙動
-					if(f[i].index==1 && f[i].breakWait>0){
-						f[i].delay = f[i].shoulderWait;
+					if(joints[i].index==1 && joints[i].breakWait>0){
+						joints[i].delay = joints[i].shoulderWait;
 						
-					}else if(f[i].index==2){
-						f[i].delay = f[i].breakWait;
+					}else if(joints[i].index==2){
+						joints[i].delay = joints[i].breakWait;
 						
 					}
 					
 					//バレルカメラon,offの設定
-					if(f[i].index==0 && f[i].peak){
+					if(joints[i].index==0 && joints[i].peak){
 						cam.frontBarrel=true;
-					}else if(f[i].index==2 && f[i].peak){
+					}else if(joints[i].index==2 && joints[i].peak){
 						cam.frontBarrel = false;
 					}
 					
 					
 					//スピードをこの波節の今のindexに当てはまる数値に更新する
-					f[i].speed = waveSpeed[f[i].mode*5+f[i].index];
-					if(f[i].mode==1 && f[i].index==0){
-						f[i].totalValue += 500;
+					joints[i].speed = waveSpeed[joints[i].mode*5+joints[i].index];
+					if(joints[i].mode==1 && joints[i].index==0){
+						joints[i].totalValue += 500;
 					}
 
-					f[i].totalValue -= f[i].totalValue%100f;
+					joints[i].totalValue -= joints[i].totalValue%100f;
 
 
 					//インデックスを進める
-					f[i].index++;
+					joints[i].index++;
 
-					f[i].value = 0;
+					joints[i].value = 0;
 										
 				}
 
-				if(!f[i].linked){
-					if ( v >= f[i].nextThreshold) {
-						if(i>0 && f[i-1].delay==-1){
-							f[i-1].delay = 0;	
+				if(!joints[i].linked){
+					if ( v >= joints[i].nextThreshold) {
+						if(i>0 && joints[i-1].delay==-1){
+							joints[i-1].delay = 0;	
 						}
 						
-						if(i<f.Length-1){
-							if(f[i+1].delay==-1){
-								f[i+1].delay = 0;										
+						if(i<joints.Length-1){
+							if(joints[i+1].delay==-1){
+								joints[i+1].delay = 0;										
 							}
 							
-							if(i<f.Length-2 && f[i+1].mode==0 && f[i+2].mode==1){
-								f[i+2].delay = 0;
+							if(i<joints.Length-2 && joints[i+1].mode==0 && joints[i+2].mode==1){
+								joints[i+2].delay = 0;
 							}
 								
 						}
 						
-						f[i].linked=true;						
+						joints[i].linked=true;						
 					}
 				}else{
-					if(i<f.Length-1 && f[i+1].delay>0.5f){						
-						f[i+1].delay=0.5f;
+					if(i<joints.Length-1 && joints[i+1].delay>0.5f){						
+						joints[i+1].delay=0.5f;
 					}
 
-					if(i<f.Length-1 && f[i].mode!=f[i+1].mode && f[i+1].mode>0){
-						f[i+1].delay=0;
+					if(i<joints.Length-1 && joints[i].mode!=joints[i+1].mode && joints[i+1].mode>0){
+						joints[i+1].delay=0;
 					}
 				}
 				

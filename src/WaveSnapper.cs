@@ -32,27 +32,27 @@ public class WaveSnapper : WavePoint {
 		//グレートの生成位置とか
 		var pos = Random.Range(-3,7);
 		var width = Random.Range(-4,4);
-		var height = Random.Range(-3,3);
+		var delayOfs = Random.Range(-3,3);
 		
-		SetPeak(20+pos,4+width,7+height);
-		
-		pos = Random.Range(-5,5);
-		width = Random.Range(-2,2);
-		height = Random.Range(-2,2);
-		SetPeak(38+pos,4+width,4+height);
+		SetPeak(20+pos,4+width,7+delayOfs);
 		
 		pos = Random.Range(-5,5);
 		width = Random.Range(-2,2);
-		height = Random.Range(-2,2);
-		
-		
-		SetPeak(55+pos,4+width,4+height);
+		delayOfs = Random.Range(-2,2);
+		SetPeak(38+pos,4+width,4+delayOfs);
 		
 		pos = Random.Range(-5,5);
 		width = Random.Range(-2,2);
-		height = Random.Range(-2,2);
+		delayOfs = Random.Range(-2,2);
 		
-		SetPeak(85+pos,6+width,6+height);
+		
+		SetPeak(55+pos,4+width,4+delayOfs);
+		
+		pos = Random.Range(-5,5);
+		width = Random.Range(-2,2);
+		delayOfs = Random.Range(-2,2);
+		
+		SetPeak(85+pos,6+width,6+delayOfs);
 		
 	}
 	

@@ -25,30 +25,30 @@ public class WaveTeahupoo : WavePoint {
 		
 		var pos = Random.Range(-5,5);
 		var width = Random.Range(-2,2);
-		var height = Random.Range(-2,2);
+		var delayOfs = Random.Range(-2,2);
 		
 		SetPeak(10+pos,2+width,3);
 		
 		//第二波
 		pos = Random.Range(-5,5);
 		width = Random.Range(-2,2);
-		height = Random.Range(-2,2);
+		delayOfs = Random.Range(-2,2);
 		
 		SetPeak(20+pos,3+width,3);
 		
 		//第三波
 		pos = Random.Range(-5,5);
 		width = Random.Range(-2,2);
-		height = Random.Range(-2,2);
+		delayOfs = Random.Range(-2,2);
 		
-		SetPeak(30+pos,4+width,4+height);
+		SetPeak(30+pos,4+width,4+delayOfs);
 		
 		//第4波
 		pos = Random.Range(-5,5);
 		width = Random.Range(-2,2);
-		height = Random.Range(-2,2);
+		delayOfs = Random.Range(-2,2);
 		
-		SetPeak(40+pos,4+width,3+height);	
+		SetPeak(40+pos,4+width,3+delayOfs);	
 		
 		
 		Debug.Log("i="+i);

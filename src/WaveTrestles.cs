@@ -24,19 +24,19 @@ public class WaveTrestles : WavePoint {
 			}
 			// Fills from joint 4 to the end of the array.
 			SetNormalBreak(waveJointArray.Length - 4, 0);
-			// Random.Range with ints excludes the max, so r1 is -5..4 and r2, r3 are -2..1.
-			int r1 = Random.Range(-5, 5);
-			int r2 = Random.Range(-2, 2);
-			int r3 = Random.Range(-2, 2);
-			SetPeak(15 + r1, 4 + r2, 6 + r3);
-			r1 = Random.Range(-5, 5);
-			r2 = Random.Range(-2, 2);
-			r3 = Random.Range(-2, 2);
-			SetPeak(35 + r1, 3 + r2, 5 + r3);
-			r1 = Random.Range(-5, 5);
-			r2 = Random.Range(-2, 2);
-			r3 = Random.Range(-2, 2);
-			SetPeak(45 + r1, 6 + r2, 8 + r3);
+			// Random.Range with ints excludes the max, so ranOffset is -5..4 and ranWidth, ranDelay are -2..1.
+			int ranOffset = Random.Range(-5, 5);
+			int ranWidth = Random.Range(-2, 2);
+			int ranDelay = Random.Range(-2, 2);
+			SetPeak(15 + ranOffset, 4 + ranWidth, 6 + ranDelay);
+			ranOffset = Random.Range(-5, 5);
+			ranWidth = Random.Range(-2, 2);
+			ranDelay = Random.Range(-2, 2);
+			SetPeak(35 + ranOffset, 3 + ranWidth, 5 + ranDelay);
+			ranOffset = Random.Range(-5, 5);
+			ranWidth = Random.Range(-2, 2);
+			ranDelay = Random.Range(-2, 2);
+			SetPeak(45 + ranOffset, 6 + ranWidth, 8 + ranDelay);
 		} else {
 			while (i < 3) {
 				waveJointArray[i] = new WaveJoint();
@@ -55,23 +55,23 @@ public class WaveTrestles : WavePoint {
 			// 3 + 10+20+5+10+5+10 = 63 joints are already written, so this fills exactly to the
 			// array end.
 			SetNormalBreak(waveJointArray.Length - 63, 0);
-			int r1 = Random.Range(-3, 7);
-			int r2 = Random.Range(-4, 4);
-			int r3 = Random.Range(-3, 3);
-			// With r2 = -4 the half-width is 0 and only the three centre delays change.
-			SetPeak(12 + r1, 4 + r2, 7 + r3);
-			r1 = Random.Range(-5, 5);
-			r2 = Random.Range(-2, 2);
-			r3 = Random.Range(-2, 2);
-			SetPeak(28 + r1, 3 + r2, 4 + r3);
-			r1 = Random.Range(-5, 5);
-			r2 = Random.Range(-2, 2);
-			r3 = Random.Range(-2, 2);
-			SetPeak(40 + r1, 3 + r2, 4 + r3);
-			r1 = Random.Range(-5, 5);
-			r2 = Random.Range(-2, 2);
-			r3 = Random.Range(-2, 2);
-			SetPeak(65 + r1, 6 + r2, 6 + r3);
+			int ranOffset = Random.Range(-3, 7);
+			int ranWidth = Random.Range(-4, 4);
+			int ranDelay = Random.Range(-3, 3);
+			// With ranWidth = -4 the half-width is 0 and only the three centre delays change.
+			SetPeak(12 + ranOffset, 4 + ranWidth, 7 + ranDelay);
+			ranOffset = Random.Range(-5, 5);
+			ranWidth = Random.Range(-2, 2);
+			ranDelay = Random.Range(-2, 2);
+			SetPeak(28 + ranOffset, 3 + ranWidth, 4 + ranDelay);
+			ranOffset = Random.Range(-5, 5);
+			ranWidth = Random.Range(-2, 2);
+			ranDelay = Random.Range(-2, 2);
+			SetPeak(40 + ranOffset, 3 + ranWidth, 4 + ranDelay);
+			ranOffset = Random.Range(-5, 5);
+			ranWidth = Random.Range(-2, 2);
+			ranDelay = Random.Range(-2, 2);
+			SetPeak(65 + ranOffset, 6 + ranWidth, 6 + ranDelay);
 		}
 	}
 
@@ -122,29 +122,29 @@ public class WaveTrestles : WavePoint {
 			// Only logs; the joints are still written.
 			Debug.LogError("offset too short");
 		}
-		int endWaveBlockNum = i + peakOffset;
+		int pos = i + peakOffset;
 		
 		// Delay rises by 1 before the peak section, falls by 0.75 through it, then rises by 0.75
 		// after the peak joint.
-		while (i < endWaveBlockNum + peakHalfWidth) {
-			if(i > endWaveBlockNum) {
+		while (i < pos + peakHalfWidth) {
+			if(i > pos) {
 				delay = delay + 0.75f;
-			} else if(i >= endWaveBlockNum - peakHalfWidth && i <= endWaveBlockNum) {
+			} else if(i >= pos - peakHalfWidth && i <= pos) {
 				delay = delay - 0.75f;
-			} else if(i < endWaveBlockNum - peakHalfWidth) {
+			} else if(i < pos - peakHalfWidth) {
 				delay = delay + 1;
 			}
 				waveJointArray[i] = new WaveJoint();
 				waveJointArray[i].delay = delay;
 				waveJointArray[i].move = true;
-				if (i == endWaveBlockNum + peakHalfWidth - 1) {
+				if (i == pos + peakHalfWidth - 1) {
 					waveJointArray[i].mode = endMode;
 					lastMode = endMode;
 				} else {
 					waveJointArray[i].mode = baseMode;
 				}
 				waveJointArray[i].speed = waveSpeed[waveJointArray[i].mode * 5 + waveJointArray[i].index];
-				if (i == endWaveBlockNum) {
+				if (i == pos) {
 					waveJointArray[i].peak = true;
 				}
 				waveJointArray[i].breakWait = 1f;
