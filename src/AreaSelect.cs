@@ -10,8 +10,8 @@ public class AreaSelect : MonoBehaviour {
 		if(LevelLoadFade.Fading){
 			return;
 		}
-		int enabled = PlayerPrefs.GetInt("AreaEnabled", 1);
-		if((enabled & (1 << spot)) == 0 && !Global.cheatUnlock){
+		int unlocked = PlayerPrefs.GetInt("AreaEnabled", 1);
+		if((unlocked & (1 << spot)) == 0 && !Global.cheatUnlock){
 			return;
 		}
 		Global.spotNo = spot;

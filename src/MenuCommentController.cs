@@ -8,39 +8,39 @@ public class MenuCommentController : MonoBehaviour
 	public const int STATE_SHOW = 2;
 	public const int STATE_FADEIN = 3;
 
-	int showing = 0;
+	int state = STATE_HIDE;
 
 	// Use this for initialization
 	void Start ()
 	{
 		this.GetComponent<UISprite>().alpha = 0.0f;
 
-		showing = STATE_HIDE;
+		state = STATE_HIDE;
 
 	}
 
 	public void Show()
 	{
-		if(showing <= STATE_FADEOUT && Application.systemLanguage == SystemLanguage.Japanese){
-			showing = STATE_FADEIN;
+		if(state <= STATE_FADEOUT && Application.systemLanguage == SystemLanguage.Japanese){
+			state = STATE_FADEIN;
 			StopCoroutine("HideExec");
 			TweenAlpha.Begin(this.gameObject,0.3f,0.8f);
 		}
 	}
 	void OnFinishedShow(){
-		showing = STATE_SHOW;
+		state = STATE_SHOW;
 	}
 	IEnumerator ShowExec()
 	{
 		yield return new WaitForSeconds(0.3f);
 
-		showing = STATE_SHOW;
+		state = STATE_SHOW;
 
 	}
 
 	public void Hide()
 	{
-		if(showing >= STATE_SHOW && Application.systemLanguage == SystemLanguage.Japanese){
+		if(state >= STATE_SHOW && Application.systemLanguage == SystemLanguage.Japanese){
 			StartCoroutine("HideExec");
 		}
 	}
@@ -48,7 +48,7 @@ public class MenuCommentController : MonoBehaviour
 	IEnumerator HideExec()
 	{
 
-		showing = STATE_FADEOUT;
+		state = STATE_FADEOUT;
 
 		yield return new WaitForEndOfFrame();
 
@@ -56,7 +56,7 @@ public class MenuCommentController : MonoBehaviour
 		
 		yield return new WaitForSeconds(1.0f);
 
-		showing = STATE_HIDE;
+		state = STATE_HIDE;
 
 		this.GetComponent<UISprite>().alpha = 0.0f;
 

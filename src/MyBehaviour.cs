@@ -2,16 +2,16 @@ using UnityEngine;
 
 public abstract class MyBehaviour : MonoBehaviour
 {
-	private static bool Pause = false;
-	public static void SetPause(bool p)
+	private static bool paused = false;
+	public static void SetPause(bool pause)
 	{
-		Time.timeScale=p?0:1;
-		Pause = p;
+		Time.timeScale=pause?0:1;
+		paused = pause;
 	}
 
 	public void Update()
 	{
-		if(!Pause){
+		if(!paused){
 			MyUpdate();
 		}
 
@@ -19,7 +19,7 @@ public abstract class MyBehaviour : MonoBehaviour
 
 	public void FixedUpdate()
 	{
-		if(!Pause){
+		if(!paused){
 			MyFixedUpdate();
 		}
 	}

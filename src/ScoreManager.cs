@@ -27,8 +27,8 @@ public class ScoreManager : MonoBehaviour
 		private float diffBGPosX;
 		public int nextOpponentScoreTime;
 
-		private float pos1;
-		private float pos2;
+		private float playerBoardY;
+		private float opponentBoardY;
 		private bool updateScore;
 		private bool diffHide;
 		public int playerScoreDelay {
@@ -173,7 +173,7 @@ public class ScoreManager : MonoBehaviour
 						labelPlayer2nd = GameObject.Find ("ScoreBoardPlayer/Score2nd").GetComponent<UILabel> ();
 						labelPlayerDiff = GameObject.Find ("ScoreBoardPlayer/DiffBG/ScoreDiff").GetComponent<UILabel> ();
 						playerDiffBG = GameObject.Find ("ScoreBoardPlayer/DiffBG");
-						pos1 = playerScoreBoard.transform.localPosition.y;
+						playerBoardY = playerScoreBoard.transform.localPosition.y;
 						UISprite bib1 = GameObject.Find ("ScoreBoardPlayer/bib").GetComponent<UISprite> ();
 
 						labelOpponentName = GameObject.Find ("ScoreBoardOpponent/Name").GetComponent<UILabel> ();
@@ -183,7 +183,7 @@ public class ScoreManager : MonoBehaviour
 						labelOpponent2nd = GameObject.Find ("ScoreBoardOpponent/Score2nd").GetComponent<UILabel> ();
 						labelOpponentDiff = GameObject.Find ("ScoreBoardOpponent/DiffBG/ScoreDiff").GetComponent<UILabel> ();
 						opponentDiffBG = GameObject.Find ("ScoreBoardOpponent/DiffBG");
-						pos2 = opponentScoreBoard.transform.localPosition.y;
+						opponentBoardY = opponentScoreBoard.transform.localPosition.y;
 						UISprite bib2 = GameObject.Find ("ScoreBoardOpponent/bib").GetComponent<UISprite> ();
 
 						if (Global.spotNo == 1) {

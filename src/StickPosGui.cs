@@ -3,16 +3,16 @@ using UnityEngine;
 public class StickPosGui : MonoBehaviour {
 	public GameObject joystick;
 	
-	private Joystick dir;
+	private Joystick stick;
 	
 	// Use this for initialization
 	void Start () {
-		dir = joystick.GetComponent<Joystick>();
+		stick = joystick.GetComponent<Joystick>();
 	}
 	
 	// Update is called once per frame
 
 	void Update () {
-		guiText.text="x="+dir.position.x+" touchX="+dir.testPos.x;
+		guiText.text="x="+stick.position.x+" touchX="+stick.testPos.x;
 	}
 }

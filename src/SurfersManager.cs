@@ -140,10 +140,10 @@ public class SurfersManager : MonoBehaviour
 			int k=0;
 			for(int i=0;i<roundCount*2;i+=2){
 				if(!(tournament[i]==playerIndex)&&!(tournament[(i+1)]==playerIndex)){
-					int dif0=CalcScore(i)+CalcScore(i);
-					int dif1=CalcScore(i+1)+CalcScore(i+1);
+					int score0=CalcScore(i)+CalcScore(i);
+					int score1=CalcScore(i+1)+CalcScore(i+1);
 				
-					if(dif0>dif1){
+					if(score0>score1){
 						AddPoints(tournament[(i+1)],rNo);
 						tournament[k]=tournament[i];
 					}else{
@@ -285,8 +285,8 @@ public class SurfersManager : MonoBehaviour
 	}
 
 	public void SortByPoints(){
-		data.Sort(delegate(Surfers mca1, Surfers mca2) {
-			return mca2.points-mca1.points;
+		data.Sort(delegate(Surfers a, Surfers b) {
+			return b.points-a.points;
 		});
 	}
 
@@ -294,8 +294,8 @@ public class SurfersManager : MonoBehaviour
 		for(int i=0;i<data.Count;i++){
 			data[i].rndIndex=UnityEngine.Random.Range(0,2000);
 		}
-		data.Sort(delegate(Surfers mca1, Surfers mca2) {
-			return mca2.rndIndex-mca1.rndIndex;
+		data.Sort(delegate(Surfers a, Surfers b) {
+			return b.rndIndex-a.rndIndex;
 			});
 	}
 
@@ -336,14 +336,14 @@ public class SurfersManager : MonoBehaviour
 		data=Read<List<Surfers>>(filename);
 	}
 
-	void Write<T>(T data, string filename) where T : class
+	void Write<T>(T value, string filename) where T : class
 	{
 		//ディレクトリがなかったら作る
 		if(!Directory.Exists(storagePath)){
 		Directory.CreateDirectory(storagePath);
 		}
 		var path = storagePath + filename;
-		var json = JsonMapper.ToJson(data);
+		var json = JsonMapper.ToJson(value);
 		File.WriteAllText(path, json, System.Text.Encoding.UTF8);
 	}
 	
