@@ -138,7 +138,7 @@ public class CamController : MonoBehaviour {
 							}
 						}
 
-						if(playerPhysic.surferState != 5){ //state5 はワイプアウト中
+						if(playerPhysic.surferState != PlayerPhysic.STATE_RIDE_AERIAL){
 							posY = surfer.transform.position.y + 1;
 							// The camera stays no higher than the wave's minimum height unless in
 							// white water.

@@ -1622,7 +1622,7 @@ public class PlayerPhysic : MyBehaviour
 				Quaternion turnq = Quaternion.AngleAxis(-turnRadius*Time.deltaTime, up);
 				q = turnq * q;
 				surferAnim.SetInteger("TurnAction",1);
-				rollTarget = -30.0f;
+				rollTarget = -MAX_LEAN_ANGLE;
 			}else if(surfer.transform.eulerAngles.y <= 290f){
 				Quaternion turnq = Quaternion.AngleAxis(turnRadius*Time.deltaTime, up);
 				q = turnq * q;
